@@ -1,12 +1,9 @@
-using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 using Oracle.ManagedDataAccess.Client;
 using System.ServiceProcess;
 using System.Windows.Forms;
 using Ionic.Zip;
 using System.ServiceModel;
-using WcfService2;
 using System.Net.Mail;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 

@@ -14,8 +14,6 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using Microsoft.Win32;
 using System.Globalization;
-using DevExpress.Skins;
-using DevExpress.LookAndFeel;
 
 namespace HOAutoUpdate2
 {

@@ -15,7 +15,6 @@ using HOAutoUpdate2.Oracle;
 using System.ServiceProcess;
 using System.ServiceModel;
 using Ionic.Zip;
-using DevExpress.XtraSplashScreen;
 
 namespace HOAutoUpdate2
 {
@@ -591,7 +590,7 @@ namespace HOAutoUpdate2
                     try
 					{
 						// Download Migration Patch
-						string remoteFolderPath = @"HoUpdates\Migration\" + sFileName;
+						string remoteFolderPath = @"HOUpdates\Migration\" + sFileName;
 						string localFolderPath = Path.Combine(AppContext.DownloadedDBUpdatesPath, sFileName);
 
 						Logger.LogToFile(string.Format("Downloading migration patch update for version {0}...", _dataVersion));

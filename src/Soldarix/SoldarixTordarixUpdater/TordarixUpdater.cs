@@ -258,7 +258,7 @@ namespace HOAutoUpdate2
                 {
                     Logger.LogToFile(String.Format("Checking if any user or other applications are using the database (except AutoUpdate)..."));
 
-                    DataTable connectedUsers = GetConnectedUsersAndApplications(true, false);
+                    DataTable connectedUsers = GetConnectedUsersAndApplications();
                     Logger.LogToFile(String.Format("Total connected users and applications: {0}.", connectedUsers.Rows.Count));
                     if (connectedUsers.Rows.Count > 0)
                     {
@@ -318,7 +318,7 @@ namespace HOAutoUpdate2
                     _currentDownloadCaller = DownloadCaller.SoftwareUpdate;
                     _downloader.Download(remoteFile, localFile, true);
 
-                    SetDownloadProgressBar(100, String.Format("Update package downloaded"));
+                    SetDownloadProgressBar(100, String.Format("Update package downloaded"), null);
                 }
                 catch (Exception ex)
                 {
@@ -497,7 +497,7 @@ namespace HOAutoUpdate2
             {
                 Logger.LogToFile(String.Format("Checking if any user or other applications are using the database (except AutoUpdate)..."));
 
-                DataTable connectedUsers = GetConnectedUsersAndApplications(true, false);
+                DataTable connectedUsers = GetConnectedUsersAndApplications();
                 Logger.LogToFile(String.Format("Total connected users and applications: {0}.", connectedUsers.Rows.Count));
                 if (connectedUsers.Rows.Count > 0)
                 {
@@ -549,7 +549,7 @@ namespace HOAutoUpdate2
                     {
                         dgvTP.FirstDisplayedScrollingRowIndex = TotalDownloads;
                     }
-                    SetTPDownloadProgressBar(100, "File downloaded");
+                    SetTPDownloadProgressBar(100, "File downloaded", null);
 
                     try
                     {

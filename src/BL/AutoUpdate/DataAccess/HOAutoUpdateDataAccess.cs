@@ -8,7 +8,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using OracleCommand = Oracle.ManagedDataAccess.Client.OracleCommand;
 using OracleConnection = Oracle.ManagedDataAccess.Client.OracleConnection;
-using HOAutoUpdate2.Utils;
 using System.ServiceProcess;
 
 namespace HOAutoUpdate2.Oracle

@@ -624,12 +624,12 @@ namespace HOAutoUpdate2
                 string password;
                 string systemPassword;
 
-                Oracle.ManagedDataAccess.Client.OracleConnectionStringBuilder builder = new Oracle.ManagedDataAccess.Client.OracleConnectionStringBuilder(_DAL.GetCurrentDBConnectionString());
+                global::Oracle.ManagedDataAccess.Client.OracleConnectionStringBuilder builder = new global::Oracle.ManagedDataAccess.Client.OracleConnectionStringBuilder(_DAL.GetCurrentDBConnectionString());
                 dataSource = Convert.ToString(builder.DataSource);
                 userId = Convert.ToString(builder.UserID);
                 password = Convert.ToString(builder.Password);
 
-                builder = new Oracle.ManagedDataAccess.Client.OracleConnectionStringBuilder(_DAL.GetCurrentSystemConnectionString());
+                builder = new global::Oracle.ManagedDataAccess.Client.OracleConnectionStringBuilder(_DAL.GetCurrentSystemConnectionString());
                 systemPassword = Convert.ToString(builder.Password);
 
                 Logger.LogToFile("Running script '" + patchFilePath + "'...");

@@ -9,7 +9,6 @@ using System.Linq;
 using System.ServiceProcess;
 using System.Windows.Forms;
 
-using DevExpress.LookAndFeel;
 using DevExpress.XtraEditors;
 using Microsoft.Win32;
 using HOAutoUpdate2.Oracle;
@@ -466,7 +465,7 @@ namespace HOAutoUpdate2 {
                     return;//connection cannot be established
                 }
                 LicenseReader _lc = new LicenseReader();
-                if (_lc.Read(_licensedata) != LicenseStatus.VALID) {
+                if (_lc.Read(_licensedata) != LicenseReader.ErrCode.StatusOk) {
                     Logger.LogToFile("ERROR occurred while updating version in TORDARIX portal...");
                     Logger.LogToFile("Could not parse license data from database...");
                     return;
@@ -579,7 +578,7 @@ namespace HOAutoUpdate2 {
                 string path = "";
                 foreach (ServiceController service in services) {
                     path = GetImagePath(service.ServiceName);
-                    path = path.Substring(0, path.LastIndexOf(@"\") + 1);
+                    path = path.Substring(0, path.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     if (string.Compare(AppContext.ApplicationPath, path) == 0 || service.ServiceName.ToUpper() == "W3SVC") {
                         AutoUpdateCollection.ServicesRow svcrow = _services.NewServicesRow();
                         svcrow.Selected = 0;
@@ -625,7 +624,7 @@ namespace HOAutoUpdate2 {
             try {
                 Logger.IndentLevel++;
                 Logger.LogToFile($"Getting connected users and applications...");
-                string connectedUsersAndAppsQuery = "SELECT * FROM V$SESSION WHERE UPPER(SUBSTR(MODULE,1,7)) LIKE 'TORDARIX%'";
+                string connectedUsersAndAppsQuery = "SELECT * FROM V$SESSION WHERE UPPER(SUBSTR(MODULE,1,8)) LIKE 'TORDARIX%'";
                 Logger.LogToFile($"Query of connected users and applications...");
                 Logger.LogToFile($"{connectedUsersAndAppsQuery}");
                 DataSet dsConnectedUsersAndApps = _DAL.GetDataSet(connectedUsersAndAppsQuery);
