@@ -1,4 +1,4 @@
-#!/usr/bin/env python3
+#!/usr/bin/python3
 # Stand-in for the TORDARIX update server named in HOFTP.ini: an FTP server (Debian's python3-pyftpdlib)
 # on this machine, serving a folder that holds the HOUpdates tree.
 # Usage: ftp-server.py ROOT_FOLDER [PORT] [USER] [PASSWORD]

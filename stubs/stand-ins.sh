@@ -24,7 +24,7 @@ rm -rf "$state/UpdateServer"
 cp -r "$stubs/UpdateServer" "$state/UpdateServer"
 cp "$shared/HOAutoUpdate2.exe" "$state/UpdateServer/HOUpdates/AutoUpdate/HOAutoUpdate2.exe"
 
-python3 "$stubs/ftp-server.py" "$state/UpdateServer" 2121 > "$state/ftp.log" 2>&1 &
+/usr/bin/python3 "$stubs/ftp-server.py" "$state/UpdateServer" 2121 > "$state/ftp.log" 2>&1 &
 echo $! > "$state/ftp.pid"
 
 [ -d "$stubs/s3/node_modules" ] || (cd "$stubs/s3" && npm ci --silent --no-audit --no-fund)

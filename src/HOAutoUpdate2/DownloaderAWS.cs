@@ -515,6 +515,8 @@ namespace HOAutoUpdate2
                 config.RegionEndpoint = region;
             }
 
+            //Standard retry mode (3 attempts) fails over in about 2 seconds when the endpoint is down; the legacy default (4 retries) waits about 35
+            config.RetryMode = RequestRetryMode.Standard;
             if (ResponseTimeout > 0)
                 config.Timeout = TimeSpan.FromSeconds(ResponseTimeout);
             if (ActionTimeout > 0)

@@ -30,22 +30,29 @@ function parseArgs(argv) {
     return options;
 }
 
-function listFiles(root, dir, result) {
+// Files under dir, and the folders that hold no file directly (only sub folders, or nothing).
+function listTree(dir, result, isRoot) {
+    let hasFile = false;
     for (const entry of fs.readdirSync(dir, { withFileTypes: true })) {
         const fullPath = path.join(dir, entry.name);
         if (entry.isDirectory()) {
-            listFiles(root, fullPath, result);
+            listTree(fullPath, result, false);
         } else if (entry.isFile()) {
-            result.push(fullPath);
+            result.files.push(fullPath);
+            hasFile = true;
         }
+    }
+    if (!hasFile && !isRoot) {
+        result.folders.push(dir);
     }
     return result;
 }
 
 async function loadFolder(server, sourceDir) {
-    const files = listFiles(sourceDir, sourceDir, []);
-    for (const file of files) {
-        const key = path.relative(sourceDir, file).split(path.sep).join('/');
+    const tree = listTree(sourceDir, { files: [], folders: [] }, true);
+    const toKey = (fullPath) => path.relative(sourceDir, fullPath).split(path.sep).join('/');
+    for (const file of tree.files) {
+        const key = toKey(file);
         const stat = fs.statSync(file);
         await server.store.putObject(new S3Object(BUCKET, key, fs.createReadStream(file), {
             'content-type': 'binary/octet-stream',
@@ -53,7 +60,14 @@ async function loadFolder(server, sourceDir) {
         // Keep the source file's modification time as the object's LastModified.
         fs.utimesSync(server.store.getResourcePath(BUCKET, key, 'object'), stat.atime, stat.mtime);
     }
-    return files.length;
+    // s3rver leaves a folder out of a delimited listing (CommonPrefixes) when it holds only sub folders;
+    // an empty "folder/" object (as the S3 console's "Create folder" makes) gets it listed, as on Amazon S3.
+    for (const folder of tree.folders) {
+        await server.store.putObject(new S3Object(BUCKET, toKey(folder) + '/', Buffer.alloc(0), {
+            'content-type': 'application/x-directory',
+        }));
+    }
+    return tree.files.length;
 }
 
 async function main() {
@@ -64,6 +78,7 @@ async function main() {
     const temporaryDataDir = !dataDir;
     if (temporaryDataDir) {
         dataDir = fs.mkdtempSync(path.join(os.tmpdir(), 's3-update-files-'));
+        process.on('exit', () => fs.rmSync(dataDir, { recursive: true, force: true }));
     } else {
         dataDir = path.resolve(dataDir);
         fs.mkdirSync(dataDir, { recursive: true });
@@ -87,16 +102,11 @@ async function main() {
 
     const address = await server.run();
 
-    const finish = () => {
-        if (temporaryDataDir) {
-            fs.rmSync(dataDir, { recursive: true, force: true });
-        }
-        process.exit(0);
-    };
     const shutdown = () => {
-        server.close(finish);
-        // Idle keep-alive connections can hold close() open; do not wait for them.
-        setTimeout(finish, 1000).unref();
+        server.close(() => process.exit(0));
+        // Idle keep-alive connections would hold close() open.
+        server.httpServer.closeAllConnections();
+        setTimeout(() => process.exit(0), 1000).unref();
     };
     process.on('SIGINT', shutdown);
     process.on('SIGTERM', shutdown);

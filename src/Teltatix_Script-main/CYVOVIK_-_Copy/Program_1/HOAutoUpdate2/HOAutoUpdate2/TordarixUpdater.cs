@@ -392,7 +392,7 @@ namespace HOAutoUpdate2 {
 
             Logger.LogToFile("Loading FTP connection timeout...");
             if (AppContext.AppSettings.Settings.AllKeys.Contains("AutoUpdateTimeout"))
-                nudTimeout.Value = Convert.ToInt32(AppContext.AppSettings.Settings["AutoUpdateTimeOut"].Value);
+                nudTimeout.Value = Convert.ToInt32(AppContext.AppSettings.Settings["AutoUpdateTimeout"].Value);
             else
                 nudTimeout.Value = 600;
             _downloader.ActionTimeout = Convert.ToInt32(nudTimeout.Value);
