@@ -35,6 +35,11 @@ namespace HOAutoUpdate2.Tests
             Run("cp", "-r", Path.Combine(Stubs, "UpdateServer"), UpdateServer);
             File.Copy(Path.Combine(Shared, "HOAutoUpdate2.exe"), ServerFile(@"AutoUpdate\HOAutoUpdate2.exe"));
             File.Delete(Path.Combine(Shared, "SWVersion.txt"));
+            foreach (string localFolder in new[] { "ScriptOutput", "Updates", "Temp" })
+            {
+                if (Directory.Exists(Path.Combine(Shared, localFolder)))
+                    Directory.Delete(Path.Combine(Shared, localFolder), true);
+            }
             File.Copy(Path.Combine(Shared, "VeldeBex.Config.original"), Path.Combine(Shared, "VeldeBex.Config"), true);
             ResetConfiguration();
             AppDomain.CurrentDomain.SetData("RESTART", null);
@@ -118,7 +123,7 @@ namespace HOAutoUpdate2.Tests
             else if (control is LinkLabel linkLabel)
                 typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(linkLabel, new object[] { new LinkLabelLinkClickedEventArgs(linkLabel.Links.Count > 0 ? linkLabel.Links[0] : null) });
             else
-                ((Button)control).PerformClick();
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
             Application.DoEvents();
         }
 

@@ -695,7 +695,7 @@ namespace HOAutoUpdate2
                         }
                         else
                         {
-                            if (patchAutoUpdateVersion > new decimal(150, 0, 0, false, 1))
+                            if (patchAutoUpdateVersion > new decimal(150, 0, 0, false, 2))
                             {
                                 continue;
                             }
@@ -792,7 +792,7 @@ namespace HOAutoUpdate2
 
 
                 availableVersion = ReadAutoUpdateVersion(localFile);
-                return availableVersion > new decimal(150, 0, 0, false, 1);
+                return availableVersion > new decimal(150, 0, 0, false, 2);
 
             }
             finally
