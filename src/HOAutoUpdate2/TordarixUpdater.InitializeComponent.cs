@@ -479,6 +479,7 @@ namespace HOAutoUpdate2
             //
             // collSelect
             //
+            this.collSelect.CellTemplate = new SelectCheckBoxCell();
             this.collSelect.DataPropertyName = "Selected";
             this.collSelect.FalseValue = 0;
             this.collSelect.HeaderText = "Select";
@@ -874,6 +875,7 @@ namespace HOAutoUpdate2
             //
             // selectedDataGridViewTextBoxColumn
             //
+            this.selectedDataGridViewTextBoxColumn.CellTemplate = new SelectCheckBoxCell();
             this.selectedDataGridViewTextBoxColumn.DataPropertyName = "Selected";
             this.selectedDataGridViewTextBoxColumn.FalseValue = 0;
             this.selectedDataGridViewTextBoxColumn.HeaderText = "Select";
@@ -1806,6 +1808,30 @@ namespace HOAutoUpdate2
             this.pnlToolsDescription.ResumeLayout(false);
             this.pnlToolsDescription.PerformLayout();
             this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// Check box cell of the int "Selected" columns (TrueValue 1, FalseValue 0). On .NET Framework it is the
+        /// stock cell. Mono's check box cell ignores TrueValue/FalseValue and only understands bool values: it
+        /// shows 1 as unchecked and a click can check a row but never uncheck it. So on Mono the cell hands out
+        /// the bool for TrueValue/FalseValue; the bool the user sets is stored back as 1/0 (the column's type).
+        /// </summary>
+        private class SelectCheckBoxCell : DataGridViewCheckBoxCell
+        {
+            private static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
+
+            protected override object GetValue(int rowIndex)
+            {
+                object value = base.GetValue(rowIndex);
+                if (IsMono && value != null && !(value is bool))
+                {
+                    if (value.Equals(this.TrueValue))
+                        return true;
+                    if (value.Equals(this.FalseValue))
+                        return false;
+                }
+                return value;
+            }
         }
     }
 }
