@@ -261,7 +261,7 @@ namespace HOAutoUpdate2
             // lblCurrentDBVersion
             //
             this.lblCurrentDBVersion.AutoSize = true;
-            this.lblCurrentDBVersion.Location = new Point(130, 38);
+            this.lblCurrentDBVersion.Location = new Point(125, 38);
             this.lblCurrentDBVersion.Name = "lblCurrentDBVersion";
             this.lblCurrentDBVersion.Size = new Size(0, 13);
             this.lblCurrentDBVersion.TabIndex = 2;
@@ -269,7 +269,7 @@ namespace HOAutoUpdate2
             // label52
             //
             this.label52.AutoSize = true;
-            this.label52.Location = new Point(300, 38);
+            this.label52.Location = new Point(280, 38);
             this.label52.Name = "label52";
             this.label52.Size = new Size(92, 13);
             this.label52.TabIndex = 3;
@@ -278,7 +278,7 @@ namespace HOAutoUpdate2
             // lblCurrentSWVersion
             //
             this.lblCurrentSWVersion.AutoSize = true;
-            this.lblCurrentSWVersion.Location = new Point(420, 38);
+            this.lblCurrentSWVersion.Location = new Point(390, 38);
             this.lblCurrentSWVersion.Name = "lblCurrentSWVersion";
             this.lblCurrentSWVersion.Size = new Size(0, 13);
             this.lblCurrentSWVersion.TabIndex = 4;
@@ -286,7 +286,7 @@ namespace HOAutoUpdate2
             // label37
             //
             this.label37.AutoSize = true;
-            this.label37.Location = new Point(590, 38);
+            this.label37.Location = new Point(540, 38);
             this.label37.Name = "label37";
             this.label37.Size = new Size(56, 13);
             this.label37.TabIndex = 5;
@@ -294,11 +294,10 @@ namespace HOAutoUpdate2
             //
             // lblDatabase
             //
-            this.lblDatabase.AutoEllipsis = true;
-            this.lblDatabase.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
-            this.lblDatabase.Location = new Point(710, 38);
+            this.lblDatabase.AutoSize = true;
+            this.lblDatabase.Location = new Point(650, 38);
             this.lblDatabase.Name = "lblDatabase";
-            this.lblDatabase.Size = new Size(168, 13);
+            this.lblDatabase.Size = new Size(0, 13);
             this.lblDatabase.TabIndex = 6;
             //
             // label51
@@ -313,7 +312,7 @@ namespace HOAutoUpdate2
             // lblCP
             //
             this.lblCP.AutoSize = true;
-            this.lblCP.Location = new Point(130, 58);
+            this.lblCP.Location = new Point(125, 58);
             this.lblCP.Name = "lblCP";
             this.lblCP.Size = new Size(0, 13);
             this.lblCP.TabIndex = 8;
@@ -321,7 +320,7 @@ namespace HOAutoUpdate2
             // label4
             //
             this.label4.AutoSize = true;
-            this.label4.Location = new Point(300, 58);
+            this.label4.Location = new Point(280, 58);
             this.label4.Name = "label4";
             this.label4.Size = new Size(83, 13);
             this.label4.TabIndex = 9;
@@ -330,7 +329,7 @@ namespace HOAutoUpdate2
             // lblSwSerial
             //
             this.lblSwSerial.AutoSize = true;
-            this.lblSwSerial.Location = new Point(420, 58);
+            this.lblSwSerial.Location = new Point(390, 58);
             this.lblSwSerial.Name = "lblSwSerial";
             this.lblSwSerial.Size = new Size(0, 13);
             this.lblSwSerial.TabIndex = 10;
@@ -338,7 +337,7 @@ namespace HOAutoUpdate2
             // label12
             //
             this.label12.AutoSize = true;
-            this.label12.Location = new Point(590, 58);
+            this.label12.Location = new Point(540, 58);
             this.label12.Name = "label12";
             this.label12.Size = new Size(97, 13);
             this.label12.TabIndex = 11;
@@ -347,7 +346,7 @@ namespace HOAutoUpdate2
             // lblMISOLAPVersion
             //
             this.lblMISOLAPVersion.AutoSize = true;
-            this.lblMISOLAPVersion.Location = new Point(710, 58);
+            this.lblMISOLAPVersion.Location = new Point(650, 58);
             this.lblMISOLAPVersion.Name = "lblMISOLAPVersion";
             this.lblMISOLAPVersion.Size = new Size(0, 13);
             this.lblMISOLAPVersion.TabIndex = 12;
@@ -589,6 +588,7 @@ namespace HOAutoUpdate2
             //
             // lblDownloadSW
             //
+            this.lblDownloadSW.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
             this.lblDownloadSW.AutoEllipsis = true;
             this.lblDownloadSW.Location = new Point(20, 130);
             this.lblDownloadSW.Name = "lblDownloadSW";
@@ -947,7 +947,7 @@ namespace HOAutoUpdate2
             this.grdProcesses.ReadOnly = true;
             this.grdProcesses.RowHeadersVisible = false;
             this.grdProcesses.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.grdProcesses.Size = new Size(639, 118);
+            this.grdProcesses.Size = new Size(639, 100);
             this.grdProcesses.TabIndex = 7;
             //
             // processIdDataGridViewTextBoxColumn
@@ -990,9 +990,9 @@ namespace HOAutoUpdate2
             this.groupBox1.Controls.Add(this.lblSharePath);
             this.groupBox1.Controls.Add(this.lnkRemoveFolderShare);
             this.groupBox1.Controls.Add(this.lnkCreateFolderShare);
-            this.groupBox1.Location = new Point(6, 308);
+            this.groupBox1.Location = new Point(6, 292);
             this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new Size(639, 96);
+            this.groupBox1.Size = new Size(639, 112);
             this.groupBox1.TabIndex = 8;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "Folder Sharing";
@@ -1002,7 +1002,7 @@ namespace HOAutoUpdate2
             this.lblSharedModeActive.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
             this.lblSharedModeActive.Location = new Point(10, 18);
             this.lblSharedModeActive.Name = "lblSharedModeActive";
-            this.lblSharedModeActive.Size = new Size(619, 48);
+            this.lblSharedModeActive.Size = new Size(619, 54);
             this.lblSharedModeActive.TabIndex = 0;
             this.lblSharedModeActive.TabStop = false;
             this.lblSharedModeActive.Visible = false;
@@ -1012,7 +1012,7 @@ namespace HOAutoUpdate2
             this.lblSharedModeNonActive.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
             this.lblSharedModeNonActive.Location = new Point(10, 18);
             this.lblSharedModeNonActive.Name = "lblSharedModeNonActive";
-            this.lblSharedModeNonActive.Size = new Size(619, 48);
+            this.lblSharedModeNonActive.Size = new Size(619, 54);
             this.lblSharedModeNonActive.TabIndex = 1;
             this.lblSharedModeNonActive.Text = "The application folder is not shared with TORDARIX Workstations.";
             //
@@ -1020,34 +1020,32 @@ namespace HOAutoUpdate2
             //
             this.lblSharePath.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
             this.lblSharePath.AutoEllipsis = true;
-            this.lblSharePath.Location = new Point(10, 72);
+            this.lblSharePath.Location = new Point(10, 76);
             this.lblSharePath.Name = "lblSharePath";
-            this.lblSharePath.Size = new Size(480, 15);
+            this.lblSharePath.Size = new Size(619, 15);
             this.lblSharePath.TabIndex = 2;
             //
             // lnkRemoveFolderShare
             //
-            this.lnkRemoveFolderShare.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
-            this.lnkRemoveFolderShare.Location = new Point(499, 72);
+            this.lnkRemoveFolderShare.AutoSize = true;
+            this.lnkRemoveFolderShare.Location = new Point(10, 93);
             this.lnkRemoveFolderShare.Name = "lnkRemoveFolderShare";
-            this.lnkRemoveFolderShare.Size = new Size(130, 15);
+            this.lnkRemoveFolderShare.Size = new Size(103, 13);
             this.lnkRemoveFolderShare.TabIndex = 3;
             this.lnkRemoveFolderShare.TabStop = true;
             this.lnkRemoveFolderShare.Text = "Stop Folder Sharing";
-            this.lnkRemoveFolderShare.TextAlign = ContentAlignment.TopRight;
             this.lnkRemoveFolderShare.Visible = false;
             this.lnkRemoveFolderShare.LinkClicked += new LinkLabelLinkClickedEventHandler(this.lnkRemoveFolderShare_LinkClicked);
             //
             // lnkCreateFolderShare
             //
-            this.lnkCreateFolderShare.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
-            this.lnkCreateFolderShare.Location = new Point(499, 72);
+            this.lnkCreateFolderShare.AutoSize = true;
+            this.lnkCreateFolderShare.Location = new Point(10, 93);
             this.lnkCreateFolderShare.Name = "lnkCreateFolderShare";
-            this.lnkCreateFolderShare.Size = new Size(130, 15);
+            this.lnkCreateFolderShare.Size = new Size(103, 13);
             this.lnkCreateFolderShare.TabIndex = 4;
             this.lnkCreateFolderShare.TabStop = true;
             this.lnkCreateFolderShare.Text = "Start Folder Sharing";
-            this.lnkCreateFolderShare.TextAlign = ContentAlignment.TopRight;
             this.lnkCreateFolderShare.LinkClicked += new LinkLabelLinkClickedEventHandler(this.lnkCreateFolderShare_LinkClicked);
             //
             // tabTools
@@ -1098,7 +1096,7 @@ namespace HOAutoUpdate2
             // rbtnFTPMirror1
             //
             this.rbtnFTPMirror1.AutoSize = true;
-            this.rbtnFTPMirror1.Location = new Point(200, 20);
+            this.rbtnFTPMirror1.Location = new Point(190, 20);
             this.rbtnFTPMirror1.Name = "rbtnFTPMirror1";
             this.rbtnFTPMirror1.Size = new Size(65, 17);
             this.rbtnFTPMirror1.TabIndex = 1;
@@ -1110,7 +1108,7 @@ namespace HOAutoUpdate2
             // rbtnFTPMirror2
             //
             this.rbtnFTPMirror2.AutoSize = true;
-            this.rbtnFTPMirror2.Location = new Point(290, 20);
+            this.rbtnFTPMirror2.Location = new Point(270, 20);
             this.rbtnFTPMirror2.Name = "rbtnFTPMirror2";
             this.rbtnFTPMirror2.Size = new Size(65, 17);
             this.rbtnFTPMirror2.TabIndex = 2;
@@ -1121,7 +1119,7 @@ namespace HOAutoUpdate2
             // rbtnFTPMirror3
             //
             this.rbtnFTPMirror3.AutoSize = true;
-            this.rbtnFTPMirror3.Location = new Point(380, 20);
+            this.rbtnFTPMirror3.Location = new Point(350, 20);
             this.rbtnFTPMirror3.Name = "rbtnFTPMirror3";
             this.rbtnFTPMirror3.Size = new Size(65, 17);
             this.rbtnFTPMirror3.TabIndex = 3;
@@ -1132,7 +1130,7 @@ namespace HOAutoUpdate2
             // rbtnFTPIniFile
             //
             this.rbtnFTPIniFile.AutoSize = true;
-            this.rbtnFTPIniFile.Location = new Point(470, 20);
+            this.rbtnFTPIniFile.Location = new Point(430, 20);
             this.rbtnFTPIniFile.Name = "rbtnFTPIniFile";
             this.rbtnFTPIniFile.Size = new Size(75, 17);
             this.rbtnFTPIniFile.TabIndex = 4;
@@ -1153,9 +1151,9 @@ namespace HOAutoUpdate2
             //
             this.lblCurrentFTPHostInUse.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
             this.lblCurrentFTPHostInUse.AutoEllipsis = true;
-            this.lblCurrentFTPHostInUse.Location = new Point(200, 50);
+            this.lblCurrentFTPHostInUse.Location = new Point(190, 50);
             this.lblCurrentFTPHostInUse.Name = "lblCurrentFTPHostInUse";
-            this.lblCurrentFTPHostInUse.Size = new Size(431, 15);
+            this.lblCurrentFTPHostInUse.Size = new Size(441, 15);
             this.lblCurrentFTPHostInUse.TabIndex = 6;
             //
             // label36
@@ -1169,7 +1167,7 @@ namespace HOAutoUpdate2
             //
             // nudTimeout
             //
-            this.nudTimeout.Location = new Point(200, 76);
+            this.nudTimeout.Location = new Point(190, 76);
             this.nudTimeout.Maximum = new decimal(new int[] { 3600, 0, 0, 0 });
             this.nudTimeout.Minimum = new decimal(new int[] { 1, 0, 0, 0 });
             this.nudTimeout.Name = "nudTimeout";
@@ -1190,10 +1188,10 @@ namespace HOAutoUpdate2
             // txtDBUpdatePath
             //
             this.txtDBUpdatePath.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
-            this.txtDBUpdatePath.Location = new Point(200, 112);
+            this.txtDBUpdatePath.Location = new Point(190, 112);
             this.txtDBUpdatePath.Name = "txtDBUpdatePath";
             this.txtDBUpdatePath.ReadOnly = true;
-            this.txtDBUpdatePath.Size = new Size(370, 20);
+            this.txtDBUpdatePath.Size = new Size(380, 20);
             this.txtDBUpdatePath.TabIndex = 10;
             //
             // btnDBUpdatePath
@@ -1219,10 +1217,10 @@ namespace HOAutoUpdate2
             // txtSWUpdatePath
             //
             this.txtSWUpdatePath.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
-            this.txtSWUpdatePath.Location = new Point(200, 141);
+            this.txtSWUpdatePath.Location = new Point(190, 141);
             this.txtSWUpdatePath.Name = "txtSWUpdatePath";
             this.txtSWUpdatePath.ReadOnly = true;
-            this.txtSWUpdatePath.Size = new Size(370, 20);
+            this.txtSWUpdatePath.Size = new Size(380, 20);
             this.txtSWUpdatePath.TabIndex = 13;
             //
             // btnSWUpdatePath
@@ -1248,10 +1246,10 @@ namespace HOAutoUpdate2
             // txtTPUpdatePath
             //
             this.txtTPUpdatePath.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
-            this.txtTPUpdatePath.Location = new Point(200, 170);
+            this.txtTPUpdatePath.Location = new Point(190, 170);
             this.txtTPUpdatePath.Name = "txtTPUpdatePath";
             this.txtTPUpdatePath.ReadOnly = true;
-            this.txtTPUpdatePath.Size = new Size(370, 20);
+            this.txtTPUpdatePath.Size = new Size(380, 20);
             this.txtTPUpdatePath.TabIndex = 16;
             //
             // btnTPUpdatePath
@@ -1277,10 +1275,10 @@ namespace HOAutoUpdate2
             // txtScriptRunOutputPath
             //
             this.txtScriptRunOutputPath.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
-            this.txtScriptRunOutputPath.Location = new Point(200, 199);
+            this.txtScriptRunOutputPath.Location = new Point(190, 199);
             this.txtScriptRunOutputPath.Name = "txtScriptRunOutputPath";
             this.txtScriptRunOutputPath.ReadOnly = true;
-            this.txtScriptRunOutputPath.Size = new Size(370, 20);
+            this.txtScriptRunOutputPath.Size = new Size(380, 20);
             this.txtScriptRunOutputPath.TabIndex = 19;
             //
             // btnScriptRunOutputPath
@@ -1306,7 +1304,7 @@ namespace HOAutoUpdate2
             // lblSQLPlusAccessibleStatus
             //
             this.lblSQLPlusAccessibleStatus.AutoSize = true;
-            this.lblSQLPlusAccessibleStatus.Location = new Point(200, 240);
+            this.lblSQLPlusAccessibleStatus.Location = new Point(190, 240);
             this.lblSQLPlusAccessibleStatus.Name = "lblSQLPlusAccessibleStatus";
             this.lblSQLPlusAccessibleStatus.Size = new Size(0, 13);
             this.lblSQLPlusAccessibleStatus.TabIndex = 22;
@@ -1323,7 +1321,7 @@ namespace HOAutoUpdate2
             // lblAutoUpdate2Version
             //
             this.lblAutoUpdate2Version.AutoSize = true;
-            this.lblAutoUpdate2Version.Location = new Point(200, 266);
+            this.lblAutoUpdate2Version.Location = new Point(190, 266);
             this.lblAutoUpdate2Version.Name = "lblAutoUpdate2Version";
             this.lblAutoUpdate2Version.Size = new Size(0, 13);
             this.lblAutoUpdate2Version.TabIndex = 24;
@@ -1331,7 +1329,7 @@ namespace HOAutoUpdate2
             // lnkCheckNewAutoUpdate
             //
             this.lnkCheckNewAutoUpdate.AutoSize = true;
-            this.lnkCheckNewAutoUpdate.Location = new Point(260, 266);
+            this.lnkCheckNewAutoUpdate.Location = new Point(250, 266);
             this.lnkCheckNewAutoUpdate.Name = "lnkCheckNewAutoUpdate";
             this.lnkCheckNewAutoUpdate.Size = new Size(133, 13);
             this.lnkCheckNewAutoUpdate.TabIndex = 25;

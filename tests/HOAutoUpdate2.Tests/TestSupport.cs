@@ -42,6 +42,10 @@ namespace HOAutoUpdate2.Tests
             }
             File.Copy(Path.Combine(Shared, "VeldeBex.Config.original"), Path.Combine(Shared, "VeldeBex.Config"), true);
             ResetConfiguration();
+            string registry = Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+            if (Directory.Exists(registry))
+                Directory.Delete(registry, true);
+            File.WriteAllText(Environment.GetEnvironmentVariable("NET_SHARES_FILE"), "");
             AppDomain.CurrentDomain.SetData("RESTART", null);
         }
 
