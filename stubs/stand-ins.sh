@@ -3,7 +3,7 @@
 # the TORDARIX database on PostgreSQL (setup-db.sh), the SQL*Plus stand-in built into SHARED/SQLPlus,
 # a copy of the update server tree (UpdateServer/, plus the program's own build as the new AutoUpdate)
 # served over FTP (ftp-server.py, port 2121, for HOFTP.ini) and over S3 (s3/s3-server.js, port 4568,
-# for Mirror 3). Earlier stand-ins started with the same STATE folder are stopped first.
+# for Mirror 3). Stand-ins left running by an earlier run are stopped first.
 # Usage: stubs/stand-ins.sh SHARED_FOLDER STATE_FOLDER
 set -euo pipefail
 stubs="$(cd "$(dirname "${BASH_SOURCE[0]}")" && pwd)"
@@ -16,6 +16,10 @@ for pidfile in "$state"/*.pid; do
     kill "$(cat "$pidfile")" 2>/dev/null || true
     rm -f "$pidfile"
 done
+# the ports are fixed: stop stand-ins that another run (run.sh or the tests) left running
+pkill -f "ftp-server.py .* 2121" || true
+pkill -f "s3-server.js --port 4568" || true
+sleep 1
 
 bash "$stubs/setup-db.sh"
 dotnet build "$stubs/SQLPlus/SQLPlus.csproj" -c Release -o "$shared/SQLPlus" -nologo -v q

@@ -7,7 +7,7 @@ shared="$root/tests/HOAutoUpdate2.Tests/bin/TORDARIX/Shared"
 state="$root/tests/HOAutoUpdate2.Tests/bin/state"
 
 dotnet build "$root/tests/HOAutoUpdate2.Tests/HOAutoUpdate2.Tests.csproj" -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
-cp "$shared/VeldeBex.Config" "$shared/VeldeBex.Config.original"
+cp "$root/src/HOAutoUpdate2/VeldeBex.Config" "$shared/VeldeBex.Config.original"
 runner="$(dirname "$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console" -path '*/tools/net48/xunit.console.exe' | head -1)")"
 cp "$runner"/* "$shared/"
 bash "$root/stubs/stand-ins.sh" "$shared" "$state" || { echo "0 passed, 1 failed"; exit 1; }
