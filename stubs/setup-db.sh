@@ -1,6 +1,7 @@
 #!/bin/bash
 # Sets up the stand-in TORDARIX database on this machine's PostgreSQL 15 cluster: starts the cluster,
-# drops and recreates role tordarix (password tordarix) and database tordarix, and loads tordarix.sql.
+# drops and recreates roles tordarix (password tordarix) and misretail (password misretail, the OLAP schema's login)
+# and database tordarix, and loads tordarix.sql.
 # Idempotent: every run leaves the database at its starter row. Run as root.
 set -euo pipefail
 
@@ -18,7 +19,9 @@ runuser -u postgres -- psql -X -q -v ON_ERROR_STOP=1 -d postgres <<'SQL'
 SET client_min_messages = warning;
 DROP DATABASE IF EXISTS tordarix WITH (FORCE);
 DROP ROLE IF EXISTS tordarix;
+DROP ROLE IF EXISTS misretail;
 CREATE ROLE tordarix LOGIN PASSWORD 'tordarix';
+CREATE ROLE misretail LOGIN PASSWORD 'misretail';
 CREATE DATABASE tordarix OWNER tordarix;
 SQL
 

@@ -59,6 +59,27 @@ CREATE TABLE licssetting
 INSERT INTO licssetting (servername, port, domain, username, password)
 VALUES ('localhost', '8523', '', '', '');
 
+-- The OLAP patch has run and OLAP is configured 'Same as Production DB': the OLAP schema is MISRETAIL on this database.
+-- MisretailPwd holds MISRETAIL's password 'misretail' as HOAutoUpdateDataAccess.Encrypt gives it.
+CREATE TABLE gateway.mis_connection_config
+(
+    connection_key varchar(50),
+    value varchar(400)
+);
+
+INSERT INTO gateway.mis_connection_config (connection_key, value)
+VALUES ('MisretailPwd', '%!)_dAj!$'),
+       ('ReadDBDataSource', '(DESCRIPTION=(ADDRESS=(PROTOCOL=TCP)(HOST=localhost)(PORT=5432))(CONNECT_DATA=(SERVICE_NAME=tordarix)))'),
+       ('ProductionDBAsWriteDB', 'Y'),
+       ('WriteDBDataSource', '');
+
+-- OLAP cube refresh sessions in progress; none.
+CREATE TABLE olap_cube_session
+(
+    session_id integer,
+    started_on timestamp
+);
+
 -- Oracle's catalog answers names in upper case; a table in schema public belongs to its owner, as in an Oracle user's own schema.
 CREATE VIEW dba_tables AS
 SELECT upper(CASE WHEN n.nspname = 'public' THEN pg_get_userbyid(c.relowner)::text ELSE n.nspname::text END) AS owner,
@@ -102,5 +123,19 @@ BEGIN
     NULL;
 END
 $$;
+
+RESET ROLE;
+
+-- MISRETAIL's own schema, found first for its unqualified names; its PACKDEF holds the OLAP database's MIS_VERSION.
+CREATE SCHEMA misretail AUTHORIZATION misretail;
+
+SET ROLE misretail;
+
+CREATE TABLE misretail.packdef
+(
+    mis_version varchar(20)
+);
+
+INSERT INTO misretail.packdef (mis_version) VALUES ('1');
 
 RESET ROLE;

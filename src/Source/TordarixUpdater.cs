@@ -697,6 +697,8 @@ namespace HOAutoUpdate2
 
 					lblApplicableUpdateCount.Text = _availableDBUpdates.Rows.Count.ToString();
 					_selectedUpdateCount = 0;
+					_appliedUpdatesCount = 0;
+					lblAppliedUpdateCount.Text = _appliedUpdatesCount.ToString();
 				}
 				#endregion
 			}

@@ -109,7 +109,7 @@ namespace HOAutoUpdate2.Tests
         }
 
         [Fact]
-        public void ApplyRunsTheSelectedPatchesThroughSQLPlus()
+        public void ApplyRunsTheSelectedPatchesThroughSQLPlusAgainAfterTheListIsShownAgain()
         {
             Reset();
             Ui.Run(() =>
@@ -125,10 +125,23 @@ namespace HOAutoUpdate2.Tests
 
                     Assert.True(dialogs.Any("PrerequsiteCheckDetails"));
                     Assert.True(dialogs.Any("Update complete."));
+                    Assert.False(dialogs.Any("There was some issue while updating OLAP database."));
                     Assert.Equal("11.136.2", Database("SELECT db_version FROM gateway.packdef"));
                     Assert.Equal("2", Text(form, "lblAppliedUpdateCount"));
                     Assert.Equal(new[] { "011137000" }, ListedVersions(form));
                     Assert.Equal(2, Directory.GetFiles(HOAutoUpdate2.AppContext.ScriptRunOutputPath, "0111360*_ScriptOutput_*.txt").Length);
+
+                    Click(form, "btnShowAvailableUpdates");
+                    Assert.Equal("0", Text(form, "lblAppliedUpdateCount"));
+                    updates = Get<AutoUpdateCollection.UpdateListDataTable>(form, "_availableDBUpdates");
+                    updates[0].Selected = 1;
+
+                    Click(form, "btnApplyDBUpdates");
+
+                    Assert.False(dialogs.Any("Error occured while downloading or applying update"));
+                    Assert.Equal("11.137.0", Database("SELECT db_version FROM gateway.packdef"));
+                    Assert.Equal("1", Text(form, "lblAppliedUpdateCount"));
+                    Assert.Empty(ListedVersions(form));
                 }
             });
         }
@@ -182,7 +195,7 @@ namespace HOAutoUpdate2.Tests
         }
 
         [Fact]
-        public void OLAPUpdateEndsAtTheCheckItReachesWithItsReason()
+        public void OLAPUpdateIsNotRequiredAtTheSameVersionAndReachesTheSchemaSyncBelowIt()
         {
             Reset();
             Ui.Run(() =>
@@ -190,8 +203,14 @@ namespace HOAutoUpdate2.Tests
                 using (var dialogs = new Dialogs())
                 using (TordarixUpdater form = OpenMainWindow())
                 {
+                    Assert.Equal("1", Text(form, "lblMISOLAPVersion"));
                     Click(form, "btnOLAPDBUpdate");
-                    Assert.True(dialogs.Any("OLAP patch has not been executed"));
+                    Assert.True(dialogs.Any("Production database OLAP version is same as OLAP database version. Update is not required."));
+
+                    Database("UPDATE packdef SET mis_version = '0'", "misretail");
+                    Click(form, "btnOLAPDBUpdate");
+                    Assert.True(dialogs.Any("ERROR occured in Template table synchronization."));
+                    Assert.False(dialogs.Any("OLAP database update complete."));
                 }
             });
         }

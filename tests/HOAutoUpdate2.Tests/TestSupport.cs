@@ -136,9 +136,9 @@ namespace HOAutoUpdate2.Tests
             return Get<Control>(form, controlName).Text;
         }
 
-        public static object Database(string sql)
+        public static object Database(string sql, string user = "tordarix")
         {
-            using (var connection = new NpgsqlConnection("Host=localhost;Database=tordarix;Username=tordarix;Password=tordarix;Pooling=false"))
+            using (var connection = new NpgsqlConnection("Host=localhost;Database=tordarix;Username=" + user + ";Password=" + user + ";Pooling=false"))
             {
                 connection.Open();
                 using (var command = new NpgsqlCommand(sql, connection))
