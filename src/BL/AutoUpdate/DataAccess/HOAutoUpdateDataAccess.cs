@@ -73,8 +73,10 @@ namespace HOAutoUpdate2.Oracle
         public void updateDateTimeDetail(DateTime dateTime)
 
         {
-            string sql = "update gateway.packdef g set g.CHK_UPD_THRESHOLD_DATE = TO_DATE('" + dateTime + "', 'DD-MM-YYYY HH24:MI:SS')";
-            RunLoggedExecuteNonQuery_Local(sql);
+            string sql = "update gateway.packdef g set CHK_UPD_THRESHOLD_DATE = :thresholddate";
+            DbCommand command = POSDB.GetSqlStringCommand(sql);
+            POSDB.AddInParameter(command, "thresholddate", DbType.DateTime, dateTime);
+            RunLoggedExecuteNonQuery_Local(command);
         }
 
         public DataSet GetDataSet(string query)
@@ -99,7 +101,7 @@ namespace HOAutoUpdate2.Oracle
 
         public DataSet GetUninstalledCustomPatches_Local()
         {
-            DataSet ds = LoggedGetDataSet_Local("Select 0 as Selected, *, '' as UpdateStatus From v_CustomPatchCirculation Where STATUS = 20 and CustomDataGatherer != 1");
+            DataSet ds = LoggedGetDataSet_Local("Select 0 as Selected, v.*, '' as UpdateStatus From v_CustomPatchCirculation v Where STATUS = 20 and CustomDataGatherer != 1");
             return ds;
         }
 
@@ -269,7 +271,7 @@ namespace HOAutoUpdate2.Oracle
                 
                 if (string.IsNullOrEmpty(writeDBConnectionMISSchema))
                     throw new Exception(String.Format("OLAP database connection string not ready."));
-                OracleConnection writeConnection = new OracleConnection(writeDBConnectionMISSchema);
+                using OracleConnection writeConnection = new OracleConnection(writeDBConnectionMISSchema);
                 writeConnection.Open();
 
                 DbCommand oracleCommand = new OracleCommand(sqlText, writeConnection);
@@ -310,7 +312,7 @@ namespace HOAutoUpdate2.Oracle
                 Logger.LogToFile("SYS connection string: " + logBuilder.ConnectionString);
                 Logger.LogSeparator();
 
-                OracleConnection writeConnection = new OracleConnection(writeDBConnectionSYSchema);
+                using OracleConnection writeConnection = new OracleConnection(writeDBConnectionSYSchema);
                 writeConnection.Open();
 
                 DbCommand oracleCommand = new OracleCommand(sqlText, writeConnection);
@@ -341,7 +343,7 @@ namespace HOAutoUpdate2.Oracle
 
                 if (string.IsNullOrEmpty(writeDBConnectionMISSchema))
                     throw new Exception(String.Format("OLAP database connection string not ready."));
-                OracleConnection writeConnection = new OracleConnection(writeDBConnectionMISSchema);
+                using OracleConnection writeConnection = new OracleConnection(writeDBConnectionMISSchema);
                 writeConnection.Open();
 
                 DbCommand oracleCommand = new OracleCommand(sqlText, writeConnection);
@@ -390,9 +392,9 @@ namespace HOAutoUpdate2.Oracle
         private string CreateSQLDateString(DateTime dateToConvert, bool considerTimePart)
         {
             if (considerTimePart)
-                return "CONVERT(datetime, '" + dateToConvert.ToString("yyyy-MM-dd HH:mm:ss") + "', 20)";
+                return "TO_TIMESTAMP('" + dateToConvert.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "', 'YYYY-MM-DD HH24:MI:SS')";
             else
-                return "CONVERT(date, '" + dateToConvert.ToString("yyyyMMdd") + "', 112)";
+                return "TO_DATE('" + dateToConvert.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + "', 'YYYYMMDD')";
         }
         public void ResetDBPatchRunStatus_Local()
         {
@@ -726,8 +728,10 @@ namespace HOAutoUpdate2.Oracle
                     createTableSql = "CREATE TABLE " + tableName + " (" + createTableSql + ")";
 
                     RunLoggedExecuteNonQuery_OLAP(createTableSql);
-                    createIndexSql = string.Format("CREATE INDEX INX_{0}_01 ON {0}(CUBECODE)", tableName.Substring(0, tableName.Length > 23 ? 23 : tableName.Length));
-                    createIndexSql = string.Format("CREATE INDEX INX_{0}_02 ON {0}(BARCODE)", tableName.Substring(0, tableName.Length > 23 ? 23 : tableName.Length));
+                    createIndexSql = string.Format("CREATE INDEX INX_{0}_01 ON {1}(CUBECODE)", tableName.Substring(0, tableName.Length > 23 ? 23 : tableName.Length), tableName);
+                    RunLoggedExecuteNonQuery_OLAP(createIndexSql);
+                    createIndexSql = string.Format("CREATE INDEX INX_{0}_02 ON {1}(BARCODE)", tableName.Substring(0, tableName.Length > 23 ? 23 : tableName.Length), tableName);
+                    RunLoggedExecuteNonQuery_OLAP(createIndexSql);
 
                 }                                          
                 Logger.LogToFile(String.Format("Completed syncing new CUBE tables released in production schema."));
@@ -877,7 +881,7 @@ namespace HOAutoUpdate2.Oracle
 
                     newColumnsSqlIndex = GetDDLForNewColumnsInTable(tableName, false).TrimEnd(',');
 
-                    string tablesBaseQuery = "SELECT TABLE_NAME FROM SYS.DBA_TABLES WHERE OWNER = 'MISRETAIL' AND TABLE_NAME LIKE '" + tableName.Replace("_0","") + "%' AND TABLE_NAME != '" + tableName + "' ORDER BY TABLE_NAME";
+                    string tablesBaseQuery = "SELECT TABLE_NAME FROM SYS.DBA_TABLES WHERE OWNER = 'MISRETAIL' AND TABLE_NAME LIKE '" + tableName.Replace("_0", @"\_") + "%' ESCAPE '\\' AND TABLE_NAME != '" + tableName + "' ORDER BY TABLE_NAME";
                     DataSet baseTablesDs = GetDataSetOLAP(tablesBaseQuery);
 
                     if (baseTablesDs.Tables.Count > 0)
@@ -997,7 +1001,7 @@ namespace HOAutoUpdate2.Oracle
                         {
                             newColumnsSqlIndex = newColumnsSqlIndex + fnRow["TEXT"].ToString() + "\n";
                         }
-                        newColumnsSqlIndex.TrimEnd('\n');
+                        newColumnsSqlIndex = newColumnsSqlIndex.TrimEnd('\n');
                         newColumnsSqlIndex = "CREATE OR REPLACE " + newColumnsSqlIndex;
                         RunExecuteNonQuery_OLAP(newColumnsSqlIndex);
                     }
@@ -1029,7 +1033,7 @@ namespace HOAutoUpdate2.Oracle
                         {
                             newColumnsSqlIndex = newColumnsSqlIndex + fnRow["TEXT"].ToString() + "\n";
                         }
-                        newColumnsSqlIndex.TrimEnd('\n');
+                        newColumnsSqlIndex = newColumnsSqlIndex.TrimEnd('\n');
                         newColumnsSqlIndex = "CREATE OR REPLACE " + newColumnsSqlIndex;
                         RunExecuteNonQuery_OLAP(newColumnsSqlIndex);
                     }
@@ -1043,7 +1047,7 @@ namespace HOAutoUpdate2.Oracle
                         {
                             newColumnsSqlIndex = newColumnsSqlIndex + fnRow["TEXT"].ToString() + "\n";
                         }
-                        newColumnsSqlIndex.TrimEnd('\n');
+                        newColumnsSqlIndex = newColumnsSqlIndex.TrimEnd('\n');
                         newColumnsSqlIndex = "CREATE OR REPLACE " + newColumnsSqlIndex;
                         RunExecuteNonQuery_OLAP(newColumnsSqlIndex);
                     }
@@ -1221,7 +1225,7 @@ namespace HOAutoUpdate2.Oracle
                 {
                     tableNameIn = rowT["TABLE_NAME"].ToString();                    
                     Logger.LogToFile(String.Format("Creating synonym for MASTER table {0}...", tableNameIn));
-                    createIndexSql = string.Format("CREATE OR REPLACE PUBLIC SYNONYM SYN_{0} FOR MISRETAIL.{0}", tableNameIn.Substring(0, tableNameIn.Length > 25 ? 25 : tableNameIn.Length));
+                    createIndexSql = string.Format("CREATE OR REPLACE PUBLIC SYNONYM SYN_{0} FOR MISRETAIL.{1}", tableNameIn.Substring(0, tableNameIn.Length > 25 ? 25 : tableNameIn.Length), tableNameIn);
                     RunLoggedExecuteNonQuery_OLAP(createIndexSql);
                     Logger.LogToFile(String.Format("Created."));
                 }
