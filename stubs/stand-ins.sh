@@ -23,6 +23,8 @@ sleep 1
 
 bash "$stubs/setup-db.sh"
 dotnet build "$stubs/SQLPlus/SQLPlus.csproj" -c Release -o "$shared/SQLPlus" -nologo -v q
+# RunSQLScript starts SQLPlus.exe without the shell, which Mono does only by its full path: point OracleUtilityPath there
+sed -i "s#key=\"OracleUtilityPath\" value=\"[^\"]*\"#key=\"OracleUtilityPath\" value=\"$shared/SQLPlus\"#" "$shared"/VeldeBex.Config*
 
 rm -rf "$state/UpdateServer"
 cp -r "$stubs/UpdateServer" "$state/UpdateServer"

@@ -30,6 +30,10 @@ namespace HOAutoUpdate2
                 {
                     //Processes this user cannot inspect are not TORDARIX's
                 }
+                finally
+                {
+                    process.Dispose();
+                }
             }
             return processes;
         }

@@ -83,6 +83,7 @@ namespace HOAutoUpdate2
             try
             {
                 isS3Busy = true;
+                isAbortCalled = false;
                 using (AmazonS3Client s3Client = CreateClient())
                 {
                     GetObjectRequest request = new GetObjectRequest();

@@ -108,6 +108,7 @@ namespace HOAutoUpdate2
             try
             {
                 isFTPBusy = true;
+                isAbortCalled = false;
                 if (!string.IsNullOrEmpty(rootDirectory))
                     ftpRequest = (FtpWebRequest)FtpWebRequest.Create(string.Format(host + "/{0}/{1}", rootDirectory, remoteFile));
                 else
@@ -151,10 +152,12 @@ namespace HOAutoUpdate2
                     if (!isAbortCalled)
                         throw;
                 }
-
-                localFileStream.Close();
-                ftpStream.Close();
-                ftpResponse.Close();
+                finally
+                {
+                    localFileStream.Close();
+                    ftpStream.Close();
+                    ftpResponse.Close();
+                }
                 ftpRequest = null;
             }
             catch (Exception ex)
@@ -206,9 +209,11 @@ namespace HOAutoUpdate2
                 {
                     throw;
                 }
-
-                localFileStream.Close();
-                ftpStream.Close();
+                finally
+                {
+                    localFileStream.Close();
+                    ftpStream.Close();
+                }
                 ftpRequest = null;
             }
             catch (Exception ex)
@@ -340,7 +345,9 @@ namespace HOAutoUpdate2
                 ftpRequest.KeepAlive = true;
                 ftpRequest.Method = WebRequestMethods.Ftp.GetDateTimestamp;
                 ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
-                return (ftpResponse.LastModified);
+                DateTime lastModified = ftpResponse.LastModified;
+                ftpResponse.Close();
+                return (lastModified);
             }
             catch (Exception ex)
             {
@@ -456,7 +463,7 @@ namespace HOAutoUpdate2
                 ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
                 ftpStream = ftpResponse.GetResponseStream();
                 StreamReader reader = new StreamReader(ftpStream);
-                string line = null;
+                string line = string.Empty;
                 try
                 {
                     while (reader.Peek() != -1)
@@ -515,7 +522,7 @@ namespace HOAutoUpdate2
                 ftpResponse = (FtpWebResponse)ftpRequest.GetResponse();
                 ftpStream = ftpResponse.GetResponseStream();
                 StreamReader reader = new StreamReader(ftpStream);
-                string line = null;
+                string line = string.Empty;
                 try
                 {
                     while (reader.Peek() != -1)

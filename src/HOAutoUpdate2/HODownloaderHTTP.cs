@@ -61,14 +61,14 @@ namespace HOAutoUpdate2
         {
             if (source == DownloadSource.Mirror1)
             {
-                host = "ftp://update1.example";
+                host = "http://update1.example";
                 HostInUse = host;
                 user = "<MIRROR1_USER>";
                 pass = "<MIRROR1_PASSWORD>";
             }
             if (source == DownloadSource.Mirror2)
             {
-                host = "ftp://update2.example";
+                host = "http://update2.example";
                 HostInUse = host;
                 user = "<MIRROR2_USER>";
                 pass = "<MIRROR2_PASSWORD>";
@@ -158,10 +158,12 @@ namespace HOAutoUpdate2
                 {
                     throw;
                 }
-
-                localFileStream.Close();
-                _HttpStream.Close();
-                _HttpResponse.Close();
+                finally
+                {
+                    localFileStream.Close();
+                    _HttpStream.Close();
+                    _HttpResponse.Close();
+                }
                 _HttpRequest = null;
             }
             catch (Exception ex)
@@ -183,7 +185,7 @@ namespace HOAutoUpdate2
                 _HttpRequest.ReadWriteTimeout = this.ActionTimeout * 1000;
                 _HttpRequest.Credentials = new NetworkCredential(user, pass);
                 _HttpRequest.KeepAlive = true;
-                _HttpRequest.Method = "STOR";
+                _HttpRequest.Method = "PUT";
 
                 _HttpStream = _HttpRequest.GetRequestStream();
 
@@ -210,9 +212,13 @@ namespace HOAutoUpdate2
                 {
                     throw;
                 }
-
-                localFileStream.Close();
-                _HttpStream.Close();
+                finally
+                {
+                    localFileStream.Close();
+                    _HttpStream.Close();
+                }
+                _HttpResponse = (HttpWebResponse)_HttpRequest.GetResponse();
+                _HttpResponse.Close();
                 _HttpRequest = null;
             }
             catch (Exception ex)
@@ -255,7 +261,8 @@ namespace HOAutoUpdate2
                 
                 _HttpRequest.Credentials = new NetworkCredential(user, pass);
                 _HttpRequest.KeepAlive = true;
-                _HttpRequest.Method = "RENAME";
+                _HttpRequest.Method = "MOVE";
+                _HttpRequest.Headers.Add("Destination", new Uri(_HttpRequest.RequestUri, newFileName).AbsoluteUri);
 
                 _HttpResponse = (HttpWebResponse)_HttpRequest.GetResponse();
                 _HttpResponse.Close();
@@ -304,8 +311,10 @@ namespace HOAutoUpdate2
                 _HttpRequest.Method = "MDTM";
 
                 _HttpResponse = (HttpWebResponse)_HttpRequest.GetResponse();
+                DateTime lastModified = _HttpResponse.LastModified;
+                _HttpResponse.Close();
 
-                return _HttpResponse.LastModified;
+                return lastModified;
             }
             catch (Exception ex)
             {
@@ -403,7 +412,7 @@ namespace HOAutoUpdate2
 
                 StreamReader reader = new StreamReader(_HttpStream);
 
-                string directoryList = null;
+                string directoryList = string.Empty;
                 try
                 {
                     while (reader.Peek() != -1)
@@ -463,7 +472,7 @@ namespace HOAutoUpdate2
 
                 StreamReader reader = new StreamReader(_HttpStream);
 
-                string directoryRaw = null;
+                string directoryRaw = string.Empty;
                 try
                 {
                     while (reader.Peek() != -1)

@@ -56,7 +56,7 @@ namespace HOAutoUpdate2
             }
             catch (Exception ex)
             {
-                var message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n" + ex.Message, version);
+                var message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n{1}", version, ex.Message);
                 Logger.LogToFile(message);
                 throw new Exception(message);
             }
@@ -84,7 +84,7 @@ namespace HOAutoUpdate2
             }
             catch (Exception ex)
             {
-                var message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n" + ex.Message, version);
+                var message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n{1}", version, ex.Message);
                 Logger.LogToFile(message);
                 throw new Exception(message);
             }

@@ -213,6 +213,8 @@ namespace HOAutoUpdate2
                 string imagePath = Convert.ToString(serviceKey.GetValue("ImagePath", string.Empty));
                 if (imagePath.StartsWith("\""))
                     imagePath = imagePath.Substring(1, imagePath.IndexOf('"', 1) - 1);
+                else if (imagePath.IndexOf(".exe ", StringComparison.OrdinalIgnoreCase) > 0)
+                    imagePath = imagePath.Substring(0, imagePath.IndexOf(".exe ", StringComparison.OrdinalIgnoreCase) + 4);
                 return Environment.ExpandEnvironmentVariables(imagePath);
             }
         }
@@ -280,9 +282,11 @@ namespace HOAutoUpdate2
                 AutoUpdateCollection.RunningProcessesRow runningProcess = (AutoUpdateCollection.RunningProcessesRow)((DataRowView)grdProcesses.CurrentRow.DataBoundItem).Row;
                 Logger.LogToFile(string.Format("Killing process {0} ({1})...", runningProcess.ProcessName, runningProcess.ProcessId));
 
-                Process process = Process.GetProcessById(runningProcess.ProcessId);
-                process.Kill();
-                process.WaitForExit(10000);
+                using (Process process = Process.GetProcessById(runningProcess.ProcessId))
+                {
+                    process.Kill();
+                    process.WaitForExit(10000);
+                }
 
                 GetRunningProcesses();
             }

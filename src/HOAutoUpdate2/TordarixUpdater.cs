@@ -253,7 +253,7 @@ namespace HOAutoUpdate2
       }
       catch (Exception ex)
       {
-        failureReason = "2. Visual C++ 2013 Runtime is not installed.";
+        failureReason += "2. Visual C++ 2013 Runtime is not installed.";
         flag = false;
       }
       return flag;
@@ -261,7 +261,7 @@ namespace HOAutoUpdate2
 
     private DownloaderBase TryOtherDownloader(DownloaderBase downloader, string remoteFileName, string localFileName)
     {
-      DownloaderBase.DownloadSource downloadSource = this._downloader.HostInUse == "MIRROR3" ? DownloaderBase.DownloadSource.Mirror3 : (this._downloader.HostInUse == "MIRROR2" ? DownloaderBase.DownloadSource.Mirror2 : DownloaderBase.DownloadSource.Mirror1);
+      DownloaderBase.DownloadSource downloadSource = this._downloader?.HostInUse == "MIRROR3" ? DownloaderBase.DownloadSource.Mirror3 : (this._downloader?.HostInUse == "MIRROR2" ? DownloaderBase.DownloadSource.Mirror2 : DownloaderBase.DownloadSource.Mirror1);
       if (this._downloader == null)
         throw new Exception("Download cannot be done.");
       try

@@ -86,9 +86,8 @@ namespace HOAutoUpdate2
 
 				}
 
-				foreach (string fileName in Directory.GetDirectories(sourceFolder, "*", SearchOption.AllDirectories))
 				{
-					string[] files = Directory.GetFiles(fileName, "*.*", SearchOption.AllDirectories);
+					string[] files = Directory.GetFiles(sourceFolder, "*.*", SearchOption.AllDirectories);
 
 					if (caller == CopyFolderCaller.SoftwareUpdate)
 						ResetApplyProgressBar(files.Length, "Copying files...");
@@ -135,7 +134,7 @@ namespace HOAutoUpdate2
 								Logger.LogToFile(String.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", file));
 								Logger.LogError(error);
 
-								DialogResult errCopyFile = Program.ShowMessage(String.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n" + error.Message, file, dest), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel);
+								DialogResult errCopyFile = Program.ShowMessage(String.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", file, dest, error.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel);
 								if (errCopyFile == DialogResult.Cancel)
 								{
 									bForSure = true;
@@ -230,7 +229,7 @@ namespace HOAutoUpdate2
                             Logger.LogToFile(String.Format("COULD NOT COPY FILE {0}. PLEASE CONTACT SUPPORT.", sourceFilePath));
                             Logger.LogError(error);
 
-                            DialogResult errCopyFile = Program.ShowMessage(String.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n" + error.Message, sourceFilePath, targetFilePath), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel);
+                            DialogResult errCopyFile = Program.ShowMessage(String.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", sourceFilePath, targetFilePath, error.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel);
                             if (errCopyFile == DialogResult.Cancel)
                             {
                                 bForSure = true;
@@ -759,8 +758,8 @@ namespace HOAutoUpdate2
                         string sListGenTime = entry[1];
                         string sRemoteLastWriteTime = entry[2];
 
-                        remoteLastWriteTime = DateTime.ParseExact(sRemoteLastWriteTime, "yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture);
-                        listGenTime = DateTime.ParseExact(sListGenTime, "yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture);
+                        remoteLastWriteTime = DateTime.ParseExact(sRemoteLastWriteTime, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+                        listGenTime = DateTime.ParseExact(sListGenTime, "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
 
 						localPath = Path.Combine(AppContext.InstallPath, name);
                         

@@ -1,6 +1,8 @@
 // Stand-in for Oracle SQL*Plus (SQLPlus.exe): runs a script on PostgreSQL through the Oracle.ManagedDataAccess stand-in.
-// Usage, as HOAutoUpdate2's RunSQLScript starts it:
-//   SQLPlus.exe [-S] user/password@datasource [@script [arg1 ... argN]]
+// Usage:
+//   SQLPlus.exe [-S] [user/password@datasource [@script [arg1 ... argN]]]
+// Without a logon it reads it from standard input, then commands; HOAutoUpdate2's RunSQLScript writes the logon and
+// @"script" arg1 ... "argN" there, so no password is on the command line. Quoted script paths and arguments may hold spaces.
 // The datasource is a TNS descriptor without spaces, e.g.
 //   (DESCRIPTION=(ADDRESS=(PROTOCOL=TCP)(HOST=localhost)(PORT=5432))(CONNECT_DATA=(SERVICE_NAME=tordarix)))
 // &1 ... &N in the script take the arguments. Statements end with ; at line end, blocks (DECLARE/BEGIN/CREATE PROCEDURE ...)
@@ -257,7 +259,7 @@ namespace SQLPlus
             if (text.StartsWith("@"))
             {
                 bool relative = text.StartsWith("@@");
-                string[] parts = text.Substring(relative ? 2 : 1).TrimEnd(';').Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] parts = Regex.Matches(text.Substring(relative ? 2 : 1).TrimEnd(';'), "\"[^\"]*\"|\\S+").Cast<Match>().Select(m => m.Value.Trim('"')).ToArray();
                 if (parts.Length == 0)
                     return null;
                 if (parts.Length > 1)

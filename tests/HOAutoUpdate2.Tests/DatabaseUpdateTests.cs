@@ -130,6 +130,7 @@ namespace HOAutoUpdate2.Tests
                     Assert.Equal("2", Text(form, "lblAppliedUpdateCount"));
                     Assert.Equal(new[] { "011137000" }, ListedVersions(form));
                     Assert.Equal(2, Directory.GetFiles(HOAutoUpdate2.AppContext.ScriptRunOutputPath, "0111360*_ScriptOutput_*.txt").Length);
+                    Assert.Equal(true, Database("SELECT chk_upd_threshold_date IS NULL FROM gateway.packdef"));
 
                     Click(form, "btnShowAvailableUpdates");
                     Assert.Equal("0", Text(form, "lblAppliedUpdateCount"));
@@ -142,6 +143,7 @@ namespace HOAutoUpdate2.Tests
                     Assert.Equal("11.137.0", Database("SELECT db_version FROM gateway.packdef"));
                     Assert.Equal("1", Text(form, "lblAppliedUpdateCount"));
                     Assert.Empty(ListedVersions(form));
+                    Assert.Equal(false, Database("SELECT chk_upd_threshold_date IS NULL FROM gateway.packdef"));
                 }
             });
         }
@@ -163,6 +165,7 @@ namespace HOAutoUpdate2.Tests
                     Click(form, "btnApplyDBUpdates");
 
                     Assert.True(dialogs.Any("Error occured while downloading or applying update 11.136.1"));
+                    Assert.True(dialogs.Any("Error occured while downloading or applying database updates."));
                     Assert.Equal("Failed", updates[0].Status);
                     Assert.Equal("11.136.0", Database("SELECT db_version FROM gateway.packdef"));
                     Assert.Equal(0, Database("SELECT status FROM gateway.patch_history WHERE patch_version = '011136001'"));
@@ -219,11 +222,12 @@ namespace HOAutoUpdate2.Tests
         public void CustomPatchIsRefusedWhenMissingOrNotSQLAndReportsSuccessOnlyWhenTheDatabaseSaysSo()
         {
             Reset();
-            string folder = Path.Combine(Path.GetTempPath(), "custom-patches");
-            Directory.CreateDirectory(folder);
+            string folder = Path.Combine(Path.GetTempPath(), "custom patches");
+            string output = Path.Combine(folder, "script output");
+            Directory.CreateDirectory(output);
             string goodPatch = Path.Combine(folder, "good.sql");
             string badPatch = Path.Combine(folder, "bad.sql");
-            File.WriteAllText(goodPatch, "SPOOL &5\nUPDATE gateway.packdef SET reason = 'custom';\nUPDATE dbupdatestatus SET updstatus = 1;\nSPOOL OFF\nEXIT\n");
+            File.WriteAllText(goodPatch, "SPOOL \"&5\"\nUPDATE gateway.packdef SET reason = 'custom';\nUPDATE dbupdatestatus SET updstatus = 1;\nSPOOL OFF\nEXIT\n");
             File.WriteAllText(badPatch, "SPOOL &5\nUPDATE gateway.packdef SET reason = 'bad';\nSPOOL OFF\nEXIT\n");
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "");
 
@@ -232,20 +236,19 @@ namespace HOAutoUpdate2.Tests
                 using (TordarixUpdater form = OpenMainWindow())
                 {
                     var patchField = Get<TextBox>(form, "txtCustomPatch");
+                    Get<TextBox>(form, "txtScriptRunOutputPath").Text = output;
                     foreach (var attempt in new[] { "", Path.Combine(folder, "notes.txt"), badPatch, goodPatch })
                     {
                         using (var dialogs = new Dialogs())
                         {
                             patchField.Text = attempt;
                             Click(form, "btnApplyCustomPatch");
-                            string expected = attempt == "" ? "Please select a custom patch." : attempt.EndsWith(".txt") ? "Please select .sql file." : attempt == goodPatch ? "Custom patch successfully executed." : null;
-                            if (expected != null)
-                                Assert.Equal(new[] { expected }, dialogs.Texts);
-                            else
-                                Assert.Empty(dialogs.Texts);
+                            string expected = attempt == "" ? "Please select a custom patch." : attempt.EndsWith(".txt") ? "Please select .sql file." : attempt == goodPatch ? "Custom patch successfully executed." : "Error occured while running custom patch.";
+                            Assert.StartsWith(expected, Assert.Single(dialogs.Texts));
                         }
                     }
                     Assert.Equal("custom", Database("SELECT reason FROM gateway.packdef"));
+                    Assert.Single(Directory.GetFiles(output, "good_ScriptOutput_*.txt"));
                 }
             });
         }

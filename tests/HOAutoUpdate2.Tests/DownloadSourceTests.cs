@@ -97,6 +97,7 @@ namespace HOAutoUpdate2.Tests
             File.Delete(local);
             File.Delete(missing);
 
+            downloader.Abort();
             downloader.Download(@"HOUpdates\Tordarix.lst", local, true);
 
             Assert.Equal(File.ReadAllText(ServerFile("Tordarix.lst")), File.ReadAllText(local));

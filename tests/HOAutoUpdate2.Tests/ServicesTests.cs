@@ -123,26 +123,32 @@ namespace HOAutoUpdate2.Tests
         }
 
         [Fact]
-        public void ClosingAsksWhileBusyOffersTheServicesTabForAStoppedServiceAndAlwaysUnlocks()
+        public void ClosingAsksWhileBusyOffersTheServicesTabForAStoppedServiceAndKeepsTheLockWhileOpen()
         {
             Reset();
             RegisterService("TORDARIXScheduler", Path.Combine(Shared, "TORDARIXScheduler.exe"), 1);
             Ui.Run(() =>
             {
-                using (var dialogs = new Dialogs((dialog, text) => text.Contains("Do you want to cancel") ? DialogResult.No : DialogResult.Yes))
+                using (var dialogs = new Dialogs((dialog, text) => text.Contains("Do you want to cancel") || text.Contains("A new version") ? DialogResult.No : DialogResult.Yes))
                 using (TordarixUpdater form = OpenMainWindow())
                 {
                     Set(form, "_autoUpdateIsBusy", true);
                     form.Close();
                     Assert.True(dialogs.Any("AutoUpdate is busy performing an action."));
                     Assert.True(form.Visible);
+                    Assert.Equal("Y", Database("SELECT locked FROM gateway.packdef"));
                     Set(form, "_autoUpdateIsBusy", false);
 
                     form.Close();
                     Assert.True(dialogs.Any("One or more Services are found stopped."));
                     Assert.True(form.Visible);
                     Assert.Equal(4, Get<TabControl>(form, "tabControl1").SelectedIndex);
-                    Assert.Equal("N", Database("SELECT locked FROM gateway.packdef"));
+                    Assert.Equal("Y", Database("SELECT locked FROM gateway.packdef"));
+
+                    // the download the cancelled close aborted does not cut short the next one
+                    Set(form, "_licenseCheckDone", true);
+                    Click(form, "btnShowAvailableUpdates");
+                    Assert.Equal(3, Get<AutoUpdateCollection.UpdateListDataTable>(form, "_availableDBUpdates").Rows.Count);
                 }
             });
         }

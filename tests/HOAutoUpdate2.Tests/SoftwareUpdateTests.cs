@@ -44,7 +44,7 @@ namespace HOAutoUpdate2.Tests
         }
 
         [Fact]
-        public void CopyFolderCopiesTheExtractedSubfoldersIntoTheInstallFolder()
+        public void CopyFolderCopiesTheExtractedFilesAndSubfoldersIntoTheInstallFolder()
         {
             Reset();
             string extract = Path.Combine(Path.GetTempPath(), "swextract");
@@ -53,6 +53,7 @@ namespace HOAutoUpdate2.Tests
             Directory.CreateDirectory(Path.Combine(extract, "Web", "bin"));
             File.WriteAllText(Path.Combine(extract, "Web", "bin", "Tordarix.Web.dll"), "web");
             File.WriteAllText(Path.Combine(extract, "Web", "Default.aspx"), "page");
+            File.WriteAllText(Path.Combine(extract, "ReadMe.txt"), "root");
             Ui.Run(() =>
             {
                 using (var dialogs = new Dialogs())
@@ -60,10 +61,12 @@ namespace HOAutoUpdate2.Tests
                 {
                     Type caller = typeof(TordarixUpdater).GetNestedType("CopyFolderCaller", System.Reflection.BindingFlags.NonPublic);
                     Call(form, "CopyFolder", extract, Install, Enum.Parse(caller, "SoftwareUpdate"));
+                    Assert.Equal(3, Get<ProgressBar>(form, "pgrApplySW").Maximum);
                 }
             });
             Assert.Equal("web", File.ReadAllText(InstallFile(Path.Combine("Web", "bin", "Tordarix.Web.dll"))));
             Assert.Equal("page", File.ReadAllText(InstallFile(Path.Combine("Web", "Default.aspx"))));
+            Assert.Equal("root", File.ReadAllText(InstallFile("ReadMe.txt")));
         }
 
         [Fact]

@@ -363,7 +363,9 @@ namespace HOAutoUpdate2
 
                 try
                 {
+                    zFile.Dispose();
                     zFile = Ionic.Zip.ZipFile.Read(localFile);
+                    zFile.ExtractProgress += new EventHandler<ExtractProgressEventArgs>(zipFile_ExtractProgress);
 
                     ResetApplyProgressBar(zFile.Entries.Count, "Extracting files...");
                     zFile.ExtractAll(AppContext.SWExtractPath, Ionic.Zip.ExtractExistingFileAction.OverwriteSilently);
@@ -570,6 +572,10 @@ namespace HOAutoUpdate2
                 Program.ShowException("Error occured while extracting update package.", ex);
                 throw;
             }
+            finally
+            {
+                _updateInProgress = false;
+            }
 
             try
             {
@@ -580,7 +586,7 @@ namespace HOAutoUpdate2
                     Program.ShowMessage(msg, MessageBoxIcon.Warning);
 
                     CopyThirdPartyAssemblies();
-                    _availableDBUpdates.Clear();
+                    _availableThirdPartyUpdates.Clear();
 
                     Application.DoEvents();
                 }
@@ -807,6 +813,7 @@ namespace HOAutoUpdate2
             string localFile = "";
             try
             {
+                Logger.IndentLevel++;
                 remoteFile = @"HOUpdates\AutoUpdate\HOAutoUpdate2.exe";
                 localFile = Path.Combine(Directory.GetParent(AppContext.ApplicationPath).FullName, "HOAutoUpdate2.exe");
 

@@ -76,7 +76,7 @@ namespace HOAutoUpdate2
             }
 
             bool showSuccessMessage = true;
-            bool updateDateInGatewayPackdef = false;
+            bool updateDateInGatewayPackdef = true;
             try
             {
                 _autoUpdateIsBusy = true;
@@ -162,6 +162,7 @@ namespace HOAutoUpdate2
                         PrerequsiteCheckDetails ckDetails = new PrerequsiteCheckDetails(finalPrereqTable);
                         
                         DialogResult dialogResult = ckDetails.ShowDialog();
+                        ckDetails.Dispose();
                         if (dialogResult == DialogResult.Cancel)
                             return;
                     }
@@ -177,8 +178,10 @@ namespace HOAutoUpdate2
                     return;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.LogError(ex);
+                Program.ShowException("Error occured while downloading or applying database updates.", ex);
                 return;
             }
             finally
@@ -605,7 +608,8 @@ namespace HOAutoUpdate2
             }
             finally
             {
-                _DAL.LockUnlockTORDARIX(false);
+                if (!e.Cancel)
+                    _DAL.LockUnlockTORDARIX(false);
                 _licenseCheckDone = false;
             }
         }
@@ -634,19 +638,24 @@ namespace HOAutoUpdate2
 
                 Logger.LogToFile("Running script '" + patchFilePath + "'...");
                 outputPath = Path.Combine(outputPath, Path.GetFileNameWithoutExtension(patchFilePath) + "_ScriptOutput_" + DateTime.Now.ToString("ddMMMyyyy_HH_mm_ss") + ".txt");
-                string patchRunCmd = string.Format("{0}/{1}@{2} @{3} {4} {5} {6} {7} {8}", userId, password, dataSource, patchFilePath, systemPassword, userId, password, dataSource, outputPath);
+                string patchRunCmd = string.Format("@\"{0}\" {1} {2} {3} {4} \"{5}\"", patchFilePath, systemPassword, userId, password, dataSource, outputPath);
                 
 
                 ProcessStartInfo startInfo = new ProcessStartInfo();
 
                 startInfo.FileName = Path.Combine(AppContext.OracleUtilityPath, "SQLPlus.exe");
-                startInfo.Arguments = patchRunCmd;
+                startInfo.UseShellExecute = false;
+                startInfo.RedirectStandardInput = true;
                 Process patchUtility = new Process();
                 patchUtility.StartInfo = startInfo;
                 patchUtility.Start();
+                patchUtility.StandardInput.WriteLine(string.Format("{0}/{1}@{2}", userId, password, dataSource));
+                patchUtility.StandardInput.WriteLine(patchRunCmd);
+                patchUtility.StandardInput.Close();
 
                 Logger.LogToFile("Waiting for script completion...");
                 patchUtility.WaitForExit();
+                patchUtility.Close();
                 Logger.LogToFile("Script run complete.");
 
                 int patchStatus = _DAL.GetDBPatchRunStatus_Local();
@@ -921,6 +930,7 @@ namespace HOAutoUpdate2
             catch(Exception ex)
             {
                 Logger.LogError(ex);
+                Program.ShowException("Error occured while running custom patch.", ex);
             }
         }
 

@@ -322,7 +322,7 @@ namespace HOAutoUpdate2 {
 
             if (!File.Exists(Path.Combine(AppContext.ApplicationPath, "AWSSDK.Core.dll")) || !File.Exists(Path.Combine(AppContext.ApplicationPath, "AWSSDK.S3.dll"))) {
                 MessageBox.Show("AWS support files are not found in local installation.\n\nAutoUpdate will attempt to download the files now. Please be patient.", "AutoUpdate", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                DownloaderHTTP downloaderAWS = new DownloaderHTTP(@"http://support.vendor.example/downloads/current/", "", "");
+                DownloaderHTTP downloaderAWS = new DownloaderHTTP(@"https://support.vendor.example/downloads/current/", "", "");
                 downloaderAWS.ResponseTimeout = 120;
                 downloaderAWS.ActionTimeout = 300;
                 try {
@@ -331,7 +331,7 @@ namespace HOAutoUpdate2 {
                     rbtnFTPMirror3.Checked = true;
                 }
                 catch (Exception) {
-                    string message = string.Format("Could not download AWS support files. Cannot use Mirror 3.\n\nPlease download the file manually from following locations, unzip to application location (\\Shared folder) and then restart AutoUpdate.\n\nhttp://support.vendor.example/downloads/current/AutoUpdate_AWSDLL.zip\n\nClick CTRL+C to copy this message and paste into Notepad to copy the locations.", "");
+                    string message = string.Format("Could not download AWS support files. Cannot use Mirror 3.\n\nPlease download the file manually from following locations, unzip to application location (\\Shared folder) and then restart AutoUpdate.\n\nhttps://support.vendor.example/downloads/current/AutoUpdate_AWSDLL.zip\n\nClick CTRL+C to copy this message and paste into Notepad to copy the locations.", "");
                     Program.ShowMessage(message, MessageBoxIcon.Warning);
                 }
             }
@@ -759,19 +759,23 @@ namespace HOAutoUpdate2 {
                 string systempassword = Convert.ToString(ocsb.Password);
 
                 Logger.LogToFile($@"Running script '{patchFilePath}'...");
-                string arg0 = string.Format("{0}/{1}@{2} @{3} {4} {5} {6} {7} {8}", uid, pwd, dataSource, patchFilePath, systempassword, uid, pwd, dataSource, outputPath);
+                string arg0 = string.Format("@\"{0}\" {1} {2} {3} {4} \"{5}\"", patchFilePath, systempassword, uid, pwd, dataSource, outputPath);
                 ProcessStartInfo startInfo = new ProcessStartInfo();
                 startInfo.FileName = Path.Combine(AppContext.OracleUtilityPath, "SQLPlus.exe");
                 startInfo.ErrorDialog = true;
-                startInfo.UseShellExecute = true;
-                startInfo.Arguments = arg0;
+                startInfo.UseShellExecute = false;
+                startInfo.RedirectStandardInput = true;
                 Logger.LogToFile($@"SQL Plus commandline path: {startInfo.FileName}");
                 Process myProcess;
                 myProcess = new Process();
                 myProcess.StartInfo = startInfo;
                 myProcess.Start();
+                myProcess.StandardInput.WriteLine(string.Format("{0}/{1}@{2}", uid, pwd, dataSource));
+                myProcess.StandardInput.WriteLine(arg0);
+                myProcess.StandardInput.Close();
                 Logger.LogToFile($@"Waiting for script completion...");
                 myProcess.WaitForExit();
+                myProcess.Close();
                 Logger.LogToFile($@"Script run complete.");
 
                 Logger.LogToFile($@"Checking version after script run...");
