@@ -39,6 +39,7 @@ namespace HOAutoUpdate2
 			{
 					process.Start();
 					process.Kill();
+					process.Dispose();
 				return true;
 			}
 			catch (Exception)
