@@ -305,7 +305,7 @@ namespace HOAutoUpdate2
         }
         catch (Exception ex)
         {
-          string message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n" + ex.Message, (object) version);
+          string message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n{1}", (object) version, ex.Message);
           Logger.LogToFile(message);
           throw new Exception(message);
         }
@@ -342,7 +342,7 @@ namespace HOAutoUpdate2
         }
         catch (Exception ex)
         {
-          string message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n" + ex.Message, (object) version);
+          string message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n{1}", (object) version, ex.Message);
           Logger.LogToFile(message);
           throw new Exception(message);
         }
