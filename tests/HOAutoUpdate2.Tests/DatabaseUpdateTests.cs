@@ -224,6 +224,8 @@ namespace HOAutoUpdate2.Tests
             Reset();
             string folder = Path.Combine(Path.GetTempPath(), "custom patches");
             string output = Path.Combine(folder, "script output");
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
             Directory.CreateDirectory(output);
             string goodPatch = Path.Combine(folder, "good.sql");
             string badPatch = Path.Combine(folder, "bad.sql");
