@@ -73,98 +73,98 @@ namespace HOAutoUpdate2
     private void DeleteListOfFiles()
     {
       string remoteFileName = "HOUpdates\\FilesToDelete.lst";
-      string str = Path.Combine(AppContext.ApplicationTempPath, "FilesToDelete.lst");
+      string localFileName = Path.Combine(AppContext.ApplicationTempPath, "FilesToDelete.lst");
       try
       {
-        long fileSize = this._downloader.GetFileSize(remoteFileName);
+        this._downloader.GetFileSize(remoteFileName);
         this._currentDownloadCaller = TordarixUpdater.DownloadCaller.SoftwareUpdate;
-        this._downloader.Download(remoteFileName, str, true);
+        this._downloader.Download(remoteFileName, localFileName, true);
       }
       catch (Exception ex)
       {
         Logger.LogError(ex);
-        Program.ShowException(string.Format("Error occured while getting obsolete file list from update server.", (object) this._dataVersion), ex);
+        Program.ShowException(string.Format("Error occured while getting obsolete file list from update server.", this._dataVersion), ex);
         throw;
       }
-      if (!File.Exists(str))
+      if (!File.Exists(localFileName))
       {
         Logger.LogToFile("Obsolete file deletion list not found.");
       }
       else
       {
         Logger.LogToFile("Obsolete file deletion list found. Start processing...");
-        List<string> stringList = new List<string>();
+        List<string> filesToDelete = new List<string>();
         try
         {
-          string str1;
-          using (StreamReader streamReader = new StreamReader(str))
+          string line;
+          using (StreamReader streamReader = new StreamReader(localFileName))
           {
-            while ((str1 = streamReader.ReadLine()) != null)
+            while ((line = streamReader.ReadLine()) != null)
             {
-              string[] strArray = str1.Split(',');
-              if (strArray.Length >= 2)
+              string[] entry = line.Split(',');
+              if (entry.Length >= 2)
               {
-                string b = strArray[1];
-                if (string.Compare(b, this._swVersion, true, CultureInfo.InvariantCulture) <= 0)
+                string version = entry[1];
+                if (string.Compare(version, this._swVersion, true, CultureInfo.InvariantCulture) <= 0)
                 {
-                  string path = Path.Combine(AppContext.InstallPath, strArray[0]);
+                  string path = Path.Combine(AppContext.InstallPath, entry[0]);
                   if (!TordarixUpdater.IsInsideFolder(AppContext.InstallPath, path))
                   {
-                    Logger.LogToFile(string.Format("Entry '{0}' in file deletion list is outside the install folder and is skipped.", (object) strArray[0]));
+                    Logger.LogToFile(string.Format("Entry '{0}' in file deletion list is outside the install folder and is skipped.", entry[0]));
                     continue;
                   }
                   if (File.Exists(path))
-                    stringList.Add(path.Trim());
+                    filesToDelete.Add(path.Trim());
                 }
               }
             }
           }
-          if (stringList.Count == 0)
+          if (filesToDelete.Count == 0)
             return;
           Logger.LogToFile("Start deleting file in file deletion list...");
-          foreach (string str2 in stringList)
+          foreach (string filePath in filesToDelete)
           {
             try
             {
-              if ((File.GetAttributes(str2) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
-                File.SetAttributes(str2, FileAttributes.Normal);
+              if ((File.GetAttributes(filePath) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                File.SetAttributes(filePath, FileAttributes.Normal);
             }
             catch (Exception ex)
             {
-              Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. FILE DELETION MIGHT FAIL", (object) str2));
+              Logger.LogToFile(string.Format("COULD NOT SET ATTRIBUTE FOR {0}. FILE DELETION MIGHT FAIL", filePath));
               Logger.LogError(ex);
             }
-            bool flag = false;
+            bool deletionAborted = false;
             while (true)
             {
               try
               {
-                File.Delete(str2);
-                Logger.LogToFile(string.Format("File '{0}' is deleted", (object) str2));
+                File.Delete(filePath);
+                Logger.LogToFile(string.Format("File '{0}' is deleted", filePath));
                 break;
               }
               catch (Exception ex)
               {
-                Logger.LogToFile(string.Format("File '{0}' cannot be deleted.\n\nReason: {1}", (object) str2, (object) ex.Message));
-                DialogResult dialogResult = Program.ShowMessage(string.Format("An error occured while deleting unused file '{0}'.", (object) str2), MessageBoxIcon.Question, MessageBoxButtons.AbortRetryIgnore);
+                Logger.LogToFile(string.Format("File '{0}' cannot be deleted.\n\nReason: {1}", filePath, ex.Message));
+                DialogResult dialogResult = Program.ShowMessage(string.Format("An error occured while deleting unused file '{0}'.", filePath), MessageBoxIcon.Question, MessageBoxButtons.AbortRetryIgnore);
                 if (dialogResult == DialogResult.Abort)
                 {
-                  int num = (int) MessageBox.Show("File deletion is aborted by the user. Unused file deletion process cannot continue.\nHowever, software update process will continue without this.", "AutoUpdate", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                  MessageBox.Show("File deletion is aborted by the user. Unused file deletion process cannot continue.\nHowever, software update process will continue without this.", "AutoUpdate", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                   Logger.LogToFile("File deletion is aborted by the user.");
-                  flag = true;
+                  deletionAborted = true;
                   break;
                 }
                 if (dialogResult == DialogResult.Ignore)
                 {
-                  int num = (int) MessageBox.Show(string.Format("Deletion of file '{0}' is ignored by the user. Rest of the unused files will be deleted now excluding this.", (object) str2), "AutoUpdate", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-                  Logger.LogToFile(string.Format("Deletion of file '{0}' is ignored by the user.", (object) str2));
+                  MessageBox.Show(string.Format("Deletion of file '{0}' is ignored by the user. Rest of the unused files will be deleted now excluding this.", filePath), "AutoUpdate", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                  Logger.LogToFile(string.Format("Deletion of file '{0}' is ignored by the user.", filePath));
                   break;
                 }
                 if (dialogResult == DialogResult.Retry)
                   continue;
               }
             }
-            if (flag)
+            if (deletionAborted)
               throw new Exception("File deletion was aborted by the user.");
           }
           Logger.LogToFile("File deletion list processing complete.");
@@ -196,34 +196,34 @@ namespace HOAutoUpdate2
     {
       DirectoryInfo directoryInfo = new DirectoryInfo(Directory.GetCurrentDirectory());
       string fullName = directoryInfo.Parent.FullName;
-      string str = Path.Combine(fullName, "WebAPI\\Web.config");
-      if (!File.Exists(str))
+      string webConfigPath = Path.Combine(fullName, "WebAPI\\Web.config");
+      if (!File.Exists(webConfigPath))
       {
-        int num = (int) MessageBox.Show("Unable to find Web.config in WebAPI folder.");
+        MessageBox.Show("Unable to find Web.config in WebAPI folder.");
         return false;
       }
-      XAttribute xattribute = XDocument.Load(str).Descendants((XName) "connectionStrings").Descendants<XElement>((XName) "add").Where<XElement>((Func<XElement, bool>) (o => o.Attribute((XName) "name").Value == "Tordarix.Redis.Cache")).Select<XElement, XAttribute>((Func<XElement, XAttribute>) (o => o.Attribute((XName) "connectionString"))).FirstOrDefault<XAttribute>();
-      if (xattribute == null)
+      XAttribute redisConnectionString = XDocument.Load(webConfigPath).Descendants("connectionStrings").Descendants("add").Where(o => o.Attribute("name").Value == "Tordarix.Redis.Cache").Select(o => o.Attribute("connectionString")).FirstOrDefault();
+      if (redisConnectionString == null)
         return false;
-      return !string.IsNullOrEmpty(xattribute.Value);
+      return !string.IsNullOrEmpty(redisConnectionString.Value);
     }
 
     public bool PreReqChecker_011136002(out string failureReason)
     {
       failureReason = "";
-      bool flag = true;
+      bool prerequisitesMet = true;
       try
       {
         if (!this.IsRedisInstalled())
         {
           failureReason += "1. REDIS configuration is required to update Tordarix version 11.136.2. Please check Release Notes of Tordarix version 11.136.2.";
-          flag = false;
+          prerequisitesMet = false;
         }
       }
       catch (Exception ex)
       {
         failureReason += "1. REDIS configuration is required to update Tordarix version 11.136.2. Please check Release Notes of Tordarix version 11.136.2.";
-        flag = false;
+        prerequisitesMet = false;
       }
       failureReason = failureReason + Environment.NewLine + Environment.NewLine;
       try
@@ -234,7 +234,7 @@ namespace HOAutoUpdate2
           if (registryKey == null)
           {
             failureReason += "2. Visual C++ 2013 Runtime is not installed.";
-            flag = false;
+            prerequisitesMet = false;
           }
           else
             registryKey.Close();
@@ -245,7 +245,7 @@ namespace HOAutoUpdate2
           if (registryKey == null)
           {
             failureReason += "2. Visual C++ 2013 Runtime is not installed.";
-            flag = false;
+            prerequisitesMet = false;
           }
           else
             registryKey.Close();
@@ -254,9 +254,9 @@ namespace HOAutoUpdate2
       catch (Exception ex)
       {
         failureReason += "2. Visual C++ 2013 Runtime is not installed.";
-        flag = false;
+        prerequisitesMet = false;
       }
-      return flag;
+      return prerequisitesMet;
     }
 
     private DownloaderBase TryOtherDownloader(DownloaderBase downloader, string remoteFileName, string localFileName)
@@ -305,7 +305,7 @@ namespace HOAutoUpdate2
         }
         catch (Exception ex)
         {
-          string message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n{1}", (object) version, ex.Message);
+          string message = string.Format("Prerequisite checking of redis installation cannot be done for version {0}.\n\nReason:\n{1}", version, ex.Message);
           Logger.LogToFile(message);
           throw new Exception(message);
         }
@@ -342,7 +342,7 @@ namespace HOAutoUpdate2
         }
         catch (Exception ex)
         {
-          string message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n{1}", (object) version, ex.Message);
+          string message = string.Format("Prerequisite checking of VC++ installation cannot be done for version {0}.\n\nReason:\n{1}", version, ex.Message);
           Logger.LogToFile(message);
           throw new Exception(message);
         }
