@@ -127,7 +127,6 @@ namespace HOAutoUpdate2
                 FileStream localFileStream = new FileStream(localFile, FileMode.Create);
                 byte[] byteBuffer = new byte[bufferSize];
                 int bytesRead = ftpStream.Read(byteBuffer, 0, bufferSize);
-                long chunk = totalLength;
                 long localFileStreamLength = 0;
                 try
                 {
@@ -143,7 +142,7 @@ namespace HOAutoUpdate2
                         if (raiseProgress)
                         {
                             localFileStreamLength = localFileStream.Length;
-                            OnDownloadProgress(new ProgressEventArgs(chunk, localFileStreamLength, remoteFile));
+                            OnDownloadProgress(new ProgressEventArgs(totalLength, localFileStreamLength, remoteFile));
                         }                        
                     }
                 }

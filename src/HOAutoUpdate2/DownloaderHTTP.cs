@@ -137,7 +137,7 @@ namespace HOAutoUpdate2
 
                 int bytesRead = _HttpStream.Read(byteBuffer, 0, bufferSize);
 
-                long totalByteSoFar = totalSizeOfFile; long filesize = 0;
+                long filesize = 0;
 
                 try
                 {
@@ -149,7 +149,7 @@ namespace HOAutoUpdate2
                         if (raiseProgress)
                         {
                             filesize = localFileStream.Length;
-                            OnDownloadProgress(new ProgressEventArgs(totalByteSoFar, filesize, remoteFile));
+                            OnDownloadProgress(new ProgressEventArgs(totalSizeOfFile, filesize, remoteFile));
                         }
 
                     }

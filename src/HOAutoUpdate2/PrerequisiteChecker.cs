@@ -19,13 +19,13 @@ namespace HOAutoUpdate2
             var result = new List<CheckResult>();
             if (String.Compare(version, "011136002") == 0)
             {
-                CheckResult res = this.PerformRequirementCheck("REDIS");
+                CheckResult redisResult = this.PerformRequirementCheck("REDIS");
                 
-                result.Add(res);
+                result.Add(redisResult);
 
-                CheckResult res1 = this.PerformRequirementCheck("VC++");
+                CheckResult vcResult = this.PerformRequirementCheck("VC++");
                 
-                result.Add(res1);
+                result.Add(vcResult);
             }
 
 
@@ -37,8 +37,8 @@ namespace HOAutoUpdate2
             try
             {
                 var currentDir = new DirectoryInfo(Directory.GetCurrentDirectory());
-                var updaterCode = currentDir.Parent.FullName;
-                string configPath = Path.Combine(updaterCode, @"WebAPI\Web.config");
+                var parentPath = currentDir.Parent.FullName;
+                string configPath = Path.Combine(parentPath, @"WebAPI\Web.config");
                 if (!File.Exists(configPath))
                 {
                     MessageBox.Show("Unable to find Web.config in WebAPI folder.");
@@ -183,8 +183,7 @@ namespace HOAutoUpdate2
 
             var paddedVersion = vers[0].PadLeft(3, '0');
             paddedVersion += vers[1].PadLeft(3, '0');
-            var revLen = vers.Length;
-            paddedVersion += revLen > 2 ? vers[2].PadLeft(3, '0') : "000";
+            paddedVersion += vers.Length > 2 ? vers[2].PadLeft(3, '0') : "000";
             return paddedVersion;
         }
     }
