@@ -95,7 +95,7 @@ namespace HOAutoUpdate2
 					else
 						ResetTPApplyProgressBar(files.Length, "Copying files...");
 
-					bool bForSure = false;
+					bool copyAborted = false;
 					foreach (string file in files)
 					{
 						string relativePath = file.Substring(sourceFolderLength);
@@ -138,12 +138,12 @@ namespace HOAutoUpdate2
 								DialogResult errCopyFile = Program.ShowMessage(String.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", file, dest, error.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel);
 								if (errCopyFile == DialogResult.Cancel)
 								{
-									bForSure = true;
+									copyAborted = true;
 									break;
 								}
 							}
 						}
-						if (bForSure)
+						if (copyAborted)
 							throw new Exception("File copying was aborted.");
 
 						if (caller == CopyFolderCaller.SoftwareUpdate) pgrApplySW.Value++; else pgrApplyTP.Value++;
@@ -169,7 +169,7 @@ namespace HOAutoUpdate2
 				Logger.IndentLevel++;
 				ResetTPApplyProgressBar(_availableThirdPartyUpdates.Rows.Count, "Copying files...");
 
-				bool bForSure = false;
+				bool copyAborted = false;
 
                 string targetFilePath = "";
                 string sourceFilePath = "";
@@ -233,12 +233,12 @@ namespace HOAutoUpdate2
                             DialogResult errCopyFile = Program.ShowMessage(String.Format("An error occured while copying file.\n\n.Source: {0}\nTarget: {1}\n\nError:\n{2}", sourceFilePath, targetFilePath, error.Message), MessageBoxIcon.Question, MessageBoxButtons.RetryCancel);
                             if (errCopyFile == DialogResult.Cancel)
                             {
-                                bForSure = true;
+                                copyAborted = true;
                                 break;
                             }
                         }
                     }
-                    if (bForSure == true)
+                    if (copyAborted == true)
                     {
                         throw new Exception("File copying was aborted.");
                     }
@@ -625,8 +625,7 @@ namespace HOAutoUpdate2
 					catch (Exception)
 					{
 						Logger.LogToFile("Migration patch completed with ERRORS.");
-						Exception error = new Exception(string.Format("Errors were encountered while running migration patch '{0}'. Please see the log file for detail.", sFileName));
-						throw error;
+						throw new Exception(string.Format("Errors were encountered while running migration patch '{0}'. Please see the log file for detail.", sFileName));
 					}
 
 					Program.ShowMessage(string.Format("Database is updated to version {0}.", GetUnpaddedVersion(targetVersion)), MessageBoxIcon.Information);
@@ -746,7 +745,7 @@ namespace HOAutoUpdate2
 					string updateListLine;
 					string name;
 					string localPath;
-                    string compressedSize;
+                    string sizeDisplay;
                     DateTime remoteLastWriteTime;
 					DateTime listGenTime;
 
@@ -766,13 +765,13 @@ namespace HOAutoUpdate2
                         
                         long fileSizeKB = (long.Parse(entry[3])) / 1024;
 
-                        compressedSize = fileSizeKB + " KB";
+                        sizeDisplay = fileSizeKB + " KB";
 
 						if (!allFiles)
 						{
 							if (!File.Exists(localPath))
 							{
-								_availableThirdPartyUpdates.AddThirdPartyFileListRow(name, listGenTime.ToLocalTime(), remoteLastWriteTime.ToLocalTime(), fileSizeKB, "", compressedSize);
+								_availableThirdPartyUpdates.AddThirdPartyFileListRow(name, listGenTime.ToLocalTime(), remoteLastWriteTime.ToLocalTime(), fileSizeKB, "", sizeDisplay);
 							}
 							else
 							{
@@ -785,12 +784,12 @@ namespace HOAutoUpdate2
                                 Logger.LogToFile("Local file time in IST: " + fileLastModifiedTimeLocal.ToString("dd-MMM-yyyy hh:mm:ss tt"));
 
                                 if (fileLastModifiedTimeLocal < remoteLastWriteTime)
-                                    _availableThirdPartyUpdates.AddThirdPartyFileListRow(name, listGenTime.ToLocalTime(), remoteLastWriteTime.ToLocalTime(), fileSizeKB, "", compressedSize);
+                                    _availableThirdPartyUpdates.AddThirdPartyFileListRow(name, listGenTime.ToLocalTime(), remoteLastWriteTime.ToLocalTime(), fileSizeKB, "", sizeDisplay);
 							}
 						}
 						else
 						{
-							_availableThirdPartyUpdates.AddThirdPartyFileListRow(name, listGenTime.ToLocalTime(), remoteLastWriteTime.ToLocalTime(), fileSizeKB, "", compressedSize);
+							_availableThirdPartyUpdates.AddThirdPartyFileListRow(name, listGenTime.ToLocalTime(), remoteLastWriteTime.ToLocalTime(), fileSizeKB, "", sizeDisplay);
 						}
 					}
 				}

@@ -304,8 +304,6 @@ namespace HOAutoUpdate2
                 string remoteFile = Path.Combine(AppContext.RemoteSWUpdatesPath, remoteFileName);
                 string localFile = Path.Combine(AppContext.DownloadedSWUpdatesPath, remoteFileName);
 
-                remoteFile = Path.Combine(AppContext.RemoteSWUpdatesPath, remoteFileName);
-                localFile = Path.Combine(AppContext.DownloadedSWUpdatesPath, remoteFileName);
 
 
                 ResetDownloadProgressBar(100, String.Format("Downloading update package {0}...", remoteFileName));
@@ -313,7 +311,7 @@ namespace HOAutoUpdate2
 
                 try
                 {
-                    long fileSize = _downloader.GetFileSize(remoteFile);
+                    _downloader.GetFileSize(remoteFile);
 
                     _currentDownloadCaller = DownloadCaller.SoftwareUpdate;
                     _downloader.Download(remoteFile, localFile, true);
@@ -602,10 +600,10 @@ namespace HOAutoUpdate2
                 _updateInProgress = false;
             }
 
-            string[] Dirs = Directory.GetFiles(AppContext.DownloadedThirdPartyAssembliesPathLoose, "*.*", SearchOption.AllDirectories);
-            foreach (string dir in Dirs)
+            string[] downloadedFiles = Directory.GetFiles(AppContext.DownloadedThirdPartyAssembliesPathLoose, "*.*", SearchOption.AllDirectories);
+            foreach (string downloadedFile in downloadedFiles)
             {
-                File.Delete(dir);
+                File.Delete(downloadedFile);
             }
 
             try
@@ -701,7 +699,7 @@ namespace HOAutoUpdate2
                         }
                         else
                         {
-                            if (patchAutoUpdateVersion > new decimal(150, 0, 0, false, 2))
+                            if (patchAutoUpdateVersion > AUTO_UPDATE_VERSION)
                             {
                                 continue;
                             }
@@ -783,7 +781,7 @@ namespace HOAutoUpdate2
             string remoteFile;
             string localFile;
 
-            decimal availableVersion = new decimal(0, 0, 0, false, 1);
+            decimal availableVersion = decimal.Zero;
 
             try
             {
@@ -798,7 +796,7 @@ namespace HOAutoUpdate2
 
 
                 availableVersion = ReadAutoUpdateVersion(localFile);
-                return availableVersion > new decimal(150, 0, 0, false, 2);
+                return availableVersion > AUTO_UPDATE_VERSION;
 
             }
             finally

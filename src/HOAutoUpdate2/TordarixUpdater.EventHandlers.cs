@@ -35,8 +35,8 @@ namespace HOAutoUpdate2
 
                 try //Only if Auto Update version > current Auto Update version
                 {
-                    bool newAPUFound = IsNewAutoUpdateAvailable();
-                    if (newAPUFound)
+                    bool newAutoUpdateFound = IsNewAutoUpdateAvailable();
+                    if (newAutoUpdateFound)
                     {
                         DialogResult result = Program.ShowMessage("A new version of Auto Update utility is available. Do you want to download it now?", MessageBoxIcon.Question, MessageBoxButtons.YesNo);
                         if (result == DialogResult.Yes) DownLoadNewAutoUpdate();
@@ -112,7 +112,6 @@ namespace HOAutoUpdate2
                         _availableDBUpdates.Rows.Count, _selectedUpdateCount));
 
                     Logger.LogToFile("Checking pre-requisites for the selected version..");
-                    List<string> blockingUpdtaes = new List<string>();
 
                     System.Data.DataTable finalPrereqTable = new DataTable();
                     finalPrereqTable.Columns.Add("Version", typeof(string));
@@ -388,8 +387,8 @@ namespace HOAutoUpdate2
                     Logger.LogToFile(string.Format("Mirror in Use: {0}, URL : {1}", source, host));
                 }
 
-                _downloader.DownloadProgress -= new EventHandler<ProgressEventArgs>(_ftpComponent_DownloadProgress);
-                _downloader.DownloadProgress += new EventHandler<ProgressEventArgs>(_ftpComponent_DownloadProgress);
+                _downloader.DownloadProgress -= new EventHandler<ProgressEventArgs>(_downloader_DownloadProgress);
+                _downloader.DownloadProgress += new EventHandler<ProgressEventArgs>(_downloader_DownloadProgress);
 
                 lblCurrentFTPHostInUse.Text = _downloader.HostInUse;
 
@@ -495,7 +494,7 @@ namespace HOAutoUpdate2
             }
         }
 
-        private void _ftpComponent_DownloadProgress(object sender, ProgressEventArgs e)
+        private void _downloader_DownloadProgress(object sender, ProgressEventArgs e)
         {
             try
             {
@@ -666,8 +665,7 @@ namespace HOAutoUpdate2
                 else
                 {
                     Logger.LogToFile("Script completed with ERRORS.");
-                    Exception ex = new Exception("Errors were encountered while running the script. Please see the log file for detail.");
-                    throw ex;
+                    throw new Exception("Errors were encountered while running the script. Please see the log file for detail.");
                 }
             }
             finally
@@ -781,8 +779,8 @@ namespace HOAutoUpdate2
 
                 ChangeTabPagesEnabledState(this.tpUpdateDatabase.Name, false);
 
-                bool newAPUFound = IsNewAutoUpdateAvailable();
-                if (newAPUFound)
+                bool newAutoUpdateFound = IsNewAutoUpdateAvailable();
+                if (newAutoUpdateFound)
                 {
                     DialogResult result = Program.ShowMessage("A new version of Auto Update utility is available. Do you want to download it now?", MessageBoxIcon.Question, MessageBoxButtons.YesNo);
                     if (result == DialogResult.Yes) DownLoadNewAutoUpdate();

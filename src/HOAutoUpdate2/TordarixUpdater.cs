@@ -790,8 +790,7 @@ namespace HOAutoUpdate2 {
                     Logger.LogToFile($@"Updating Patch history status as 'FAILED'...");
                     _versionManager.UpdatePatchHistoryStatus(lstVersion, 0);
                     Logger.LogToFile($@"Updation completed successfully.");
-                    Exception exManuallyCreated = new Exception("Errors were encountered while running the script. Please see the log file for detail.");
-                    throw exManuallyCreated;
+                    throw new Exception("Errors were encountered while running the script. Please see the log file for detail.");
                 }
             }
             finally {
