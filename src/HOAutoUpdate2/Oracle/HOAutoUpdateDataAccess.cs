@@ -544,7 +544,7 @@ namespace HOAutoUpdate2.Oracle
             string modColumnsSqlIndex = "", ViewList = "", viewText = "";
             string sql, MisVersionQuery, MisCubeQuery;
             string oltp_misVersion, write_misVersion;
-            string tableNameIndex, functionProcedureName = null;
+            string templateTableName, functionProcedureName = null;
             string grantSchema, grantSql = "";
             string viewName, viewQuery;
             DataTable tableNames = null;
@@ -1142,11 +1142,11 @@ namespace HOAutoUpdate2.Oracle
                         }
 
                         //Adding Template CUBE Table Query
-                        tableNameIndex = viewName.Replace("CUBE$", "T$") + "_0";
-                        viewQueriesList.Add("SELECT ROWID UK, t.* FROM " + tableNameIndex + " t");
+                        templateTableName = viewName.Replace("CUBE$", "T$") + "_0";
+                        viewQueriesList.Add("SELECT ROWID UK, t.* FROM " + templateTableName + " t");
 
-                        Logger.LogToFile(String.Format("Creating synonyms for CUBE TEMPLATE table {0}...", tableNameIndex));
-                        createIndexSql = string.Format("CREATE OR REPLACE PUBLIC SYNONYM SYN_{0} FOR MISRETAIL.{1}", viewName.Substring(0, viewName.Length > 25 ? 25 : viewName.Length), tableNameIndex);
+                        Logger.LogToFile(String.Format("Creating synonyms for CUBE TEMPLATE table {0}...", templateTableName));
+                        createIndexSql = string.Format("CREATE OR REPLACE PUBLIC SYNONYM SYN_{0} FOR MISRETAIL.{1}", viewName.Substring(0, viewName.Length > 25 ? 25 : viewName.Length), templateTableName);
                         RunLoggedExecuteNonQuery_OLAP(createIndexSql);
                         Logger.LogToFile(String.Format("Created."));
 
